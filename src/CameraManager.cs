@@ -104,7 +104,7 @@ public class CameraManager : MonoBehaviour
                 mainCamTrans.position = hh;
                 mainCamTrans.LookAt(target);
                 break;
-            // Shake, RotateAround and DisableFollow leave the transform alone, so a tween or other
+            // Shake and DisableFollow leave the transform alone, so a tween or other
             // code can move it without being overwritten.
             case Mode.Shake:
                 break;
@@ -115,6 +115,8 @@ public class CameraManager : MonoBehaviour
                 mainCamTrans.LookAt(target);
                 break;
             case Mode.RotateAround:
+                if (rotationActivation)
+                    mainCamTrans.RotateAround(target.position, Vector3.up, swipeDirection * rotateSpeed * Time.deltaTime);
                 break;
             case Mode.DisableFollow:
                 break;
@@ -185,6 +187,7 @@ public class CameraManager : MonoBehaviour
             // while Dragging
             rotationActivation = true;
             swipeDirection = direction;
+            mode = Mode.RotateAround;
         }
         else
         {

@@ -191,7 +191,7 @@ public class GameSceneGM : MonoBehaviour
         // panel.
         savedData.TotalDeath++;
         savedData.TotalTime += timer;
-        savedData.DataToSave();
+        savedData.Save();
         audioManager.GameOverSoundOn();
         audioManager.MusicOffAfterVictoryOrGameOver();
         StartCoroutine(GameOver(5.0F));     
@@ -270,7 +270,7 @@ public class GameSceneGM : MonoBehaviour
         }
         SaveManger.instance.IfStagedCleared[currentStage - 1] = true;
         // All victory stats are saved before the delayed presentation coroutine starts.
-        savedData.DataToSave();
+        savedData.Save();
 
         StartCoroutine(Victory(3.5F));
     }

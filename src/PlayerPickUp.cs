@@ -29,7 +29,7 @@ public class PlayerPickUp : MonoBehaviour, IPlayer
             SaveManger.instance.Coin += coinToAdd;
             // Every pickup saves straight away, so the total survives if the game ends before the
             // stage does.
-            SaveManger.instance.DataToSave();
+            SaveManger.instance.Save();
             coinPickedUpThisGame += coinToAdd;
             // Turning the effect off and on again restarts it even while it is still playing.
             pickupEffect.SetActive(false);
@@ -42,7 +42,7 @@ public class PlayerPickUp : MonoBehaviour, IPlayer
         {
             audioManager.CoinMusicOn();
             SaveManger.instance.Gem += 1;
-            SaveManger.instance.DataToSave();
+            SaveManger.instance.Save();
             gemPickedUpThisGame += 1;
             pickupEffect.SetActive(false);
             pickupEffect.SetActive(true);

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks the scripts that belong to the hero.
+/// </summary>
+public interface IPlayer
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks the objects that ObjectPoolingManager hands out again and again.
+/// </summary>
+public interface IPooledObject
+{
+}

@@ -1,0 +1,14 @@
+// Stand-in for UnityEngine.UI.Text: a UI label; the host reads its text to show the screen.
+namespace UnityEngine.UI
+{
+    public class Text : MaskableGraphic
+    {
+        [SerializeField] private string m_Text = string.Empty;
+
+        public virtual string text
+        {
+            get { return m_Text; }
+            set { m_Text = value ?? string.Empty; }
+        }
+    }
+}
