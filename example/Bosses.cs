@@ -1,4 +1,5 @@
 using UnityEngine;
+using static Parts;
 using UnityEngine.AI;
 
 /// <summary>
@@ -32,9 +33,9 @@ public static class Bosses
         m.rayShootPosition = RayPoint(boss, 1.5f);
         m.attackPoint = Point(boss, "AttackPoint", new Vector3(0f, RayHeight, 2.5f));
         m.runeSpawnPoint = Point(boss, "RuneSpawnPoint", Vector3.zero);
-        m.explosionPrefab = Plain("Explosion");
-        m.runePrefab = Plain("Rune");
-        m.roundTargetPrefab = Plain("RoundTarget");
+        m.explosionPrefab = Prefab("Explosion");
+        m.runePrefab = Prefab("Rune");
+        m.roundTargetPrefab = Prefab("RoundTarget");
         m.roundAttackColliderPrefab = Damage("RoundAttackCollider", Unit, false);
         m.rayRange = 4f;
         m.attackDelayTime = 3f; // the middle of Moving's 2.5-3.5 s at full health
@@ -48,10 +49,10 @@ public static class Bosses
         m.rayShootPosition = RayPoint(boss, 1.5f);
         m.attackPoint = Point(boss, "AttackPoint", new Vector3(0f, RayHeight, 2.5f));
         m.runeSpawnPoint = Point(boss, "RuneSpawnPoint", Vector3.zero);
-        m.explosionPrefab = Plain("Explosion");
-        m.runePrefab = Plain("Rune");
-        m.roundTargetPrefab = Plain("RoundTarget");
-        m.lineTarget = Plain("LineTarget");
+        m.explosionPrefab = Prefab("Explosion");
+        m.runePrefab = Prefab("Rune");
+        m.roundTargetPrefab = Prefab("RoundTarget");
+        m.lineTarget = Prefab("LineTarget");
         m.roundAttackColliderPrefab = Damage("RoundAttackCollider", Unit, false);
         m.tornadoBlast = Damage("TornadoBlast", new Vector3(3f, 3f, 3f), true);
         m.rayRange = 4f;
@@ -66,13 +67,13 @@ public static class Bosses
         GameObject boss = Boss("Pink Queen Worm", 2f, out m);
         m.rayShootPosition = RayPoint(boss, 2f);
         m.biteAttackPoint = Point(boss, "BiteAttackPoint", new Vector3(0f, RayHeight, 3f));
-        m.fireBlastSpawnPoint = Point(boss, "FireBlastSpawnPoint", new Vector3(0f, RayHeight, 3f));
+        m.fireBlastSpawnPoint = Point(boss, "FireBlastSpawnPoint", new Vector3(0f, 0f, 3f)); // ground height: see Damage
         m.runeSpawnPoint = Point(boss, "RuneSpawnPoint", Vector3.zero);
-        m.explosionPrefab = Plain("Explosion");
-        m.rune = Plain("Rune");
-        m.ringImapctPrefab = Plain("RingImpact");
-        m.roundTargetPrefab = Plain("RoundTarget");
-        m.lineTarget = Plain("LineTarget");
+        m.explosionPrefab = Prefab("Explosion");
+        m.rune = Prefab("Rune");
+        m.ringImapctPrefab = Prefab("RingImpact");
+        m.roundTargetPrefab = Prefab("RoundTarget");
+        m.lineTarget = Prefab("LineTarget");
         m.roundAttackColliderPrefab = Damage("RoundAttackCollider", Unit, false);
         m.fireBlastPrefab = Damage("FireBlast", new Vector3(3f, 3f, 3f), true);
         m.rayRange = 25f;
@@ -88,17 +89,18 @@ public static class Bosses
         m.biteAttackPoint = Point(boss, "BiteAttackPoint", new Vector3(0f, RayHeight, 3.5f));
         m.runeSpawnPoint = Point(boss, "RuneSpawnPoint", Vector3.zero);
         // Waiting never destroys the rune and circle light it makes, so they go by themselves.
-        m.rune = Plain("Rune", 2f);
-        m.circleLight = Plain("CircleLight", 2f);
-        m.explosionPrefab = Plain("Explosion");
-        m.roundTargetPrefab = Plain("RoundTarget");
-        m.lineTarget = Plain("LineTarget");
+        m.rune = Prefab("Rune", 2f);
+        m.circleLight = Prefab("CircleLight", 2f);
+        m.explosionPrefab = Prefab("Explosion");
+        m.roundTargetPrefab = Prefab("RoundTarget");
+        m.lineTarget = Prefab("LineTarget");
         m.roundAttackColliderPrefab = Damage("RoundAttackCollider", Unit, false);
 
         // Breath: a box over the 25-unit ray range ahead of the mouth; boundary: a ring round the dragon.
-        m.fireBreath = Point(boss, "FireBreath", new Vector3(0f, RayHeight, 2.5f)).gameObject;
+        // Both stand at ground height (see Damage), their colliders raised.
+        m.fireBreath = Point(boss, "FireBreath", new Vector3(0f, 0f, 2.5f)).gameObject;
         m.firebreathCol = m.fireBreath.AddComponent<BoxCollider>();
-        m.firebreathCol.center = new Vector3(0f, 0f, 12.5f);
+        m.firebreathCol.center = new Vector3(0f, RayHeight, 12.5f);
         m.firebreathCol.size = new Vector3(4f, 3f, 25f);
         m.fireBoundary = Point(boss, "FireBoundary", Vector3.zero).gameObject;
         m.fireBoundaryCol = Sphere(m.fireBoundary, new Vector3(0f, RayHeight, 0f), 6f, true);
@@ -163,17 +165,12 @@ public static class Bosses
         return child.transform;
     }
 
-    /// <summary>A placeholder prefab (marker, effect, art); with a lifetime, it destroys itself.</summary>
-    static GameObject Plain(string name, float lifetime = 0f)
-    {
-        GameObject go = Engine.Prefab(name);
-        if (lifetime > 0f) go.AddComponent<DestroyOverTime>().destroyTime = lifetime;
-        return go;
-    }
-
     /// <summary>
     /// A damage collider prefab: a trigger box with EnemyAttack. Size 1 for those the scripts
     /// scale to their marker's size; projectiles get a Rigidbody for the velocity the script sets.
+    /// Damage pushes the player away from the collider's position, and the stand-in's bodies have
+    /// no ground, so what hits the player starts at ground height: a push with a downward part
+    /// would sink the player below the bosses' rays.
     /// </summary>
     static GameObject Damage(string name, Vector3 size, bool projectile)
     {
@@ -184,15 +181,6 @@ public static class Bosses
         go.AddComponent<EnemyAttack>();
         if (projectile) go.AddComponent<Rigidbody>();
         return go;
-    }
-
-    static SphereCollider Sphere(GameObject go, Vector3 centre, float radius, bool trigger)
-    {
-        SphereCollider sphere = go.AddComponent<SphereCollider>();
-        sphere.center = centre;
-        sphere.radius = radius;
-        sphere.isTrigger = trigger;
-        return sphere;
     }
 
     static Material NewMaterial(string name)
@@ -226,8 +214,8 @@ public static class Bosses
         falling.ObjToSpawn.AddComponent<Rigidbody>();
         Sphere(falling.ObjToSpawn, Vector3.zero, 1f, true);
         falling.ObjToSpawn.AddComponent<FallingObject>().damageToGive = 1;
-        falling.explosionEffect = Plain("FallingObjectExplosion");
-        falling.targetPrefab = Plain("FallingObjectTarget");
+        falling.explosionEffect = Prefab("FallingObjectExplosion");
+        falling.targetPrefab = Prefab("FallingObjectTarget");
         falling.targetMaterial = NewMaterial("FallingObjectTarget Material");
         falling.player = player;
         falling.playerTrans = player.transform;
@@ -236,12 +224,12 @@ public static class Bosses
         Vector3 markerSize = new Vector3(3f, 1.5f, 3f);
         FlameStrikeSpawnManager flames = new GameObject("FlameStrikeSpawnManager").AddComponent<FlameStrikeSpawnManager>();
         flames.spawnPoints = Ring(points, "FlameStrikePoint", 10, 9f, 0f);
-        flames.roundTargetPrefab = Plain("FlameStrikeTarget");
+        flames.roundTargetPrefab = Prefab("FlameStrikeTarget");
         flames.flameStrikePrefab = Damage("FlameStrike", markerSize, false);
 
         SmallWormSpawnManager worms = new GameObject("SmallWormSpawnManager").AddComponent<SmallWormSpawnManager>();
         worms.spawnPoints = Ring(points, "SmallWormPoint", 10, 7f, 0f);
-        worms.roundTargetPrefab = Plain("SmallWormTarget");
+        worms.roundTargetPrefab = Prefab("SmallWormTarget");
         worms.smallWormPrefab = Damage("SmallWorm", markerSize, false);
     }
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using static Parts;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
@@ -73,7 +74,9 @@ public static class GameScene
         // The player, built before GameSceneGM so that its Start runs before GameSceneGM's turns it off
         GameObject player = Obj("Player", null, playerSpawns[0].position, tag: "Player");
         Transform pt = player.transform;
-        player.AddComponent<Rigidbody>().drag = 5f; // pushes (roll 1500, dash 2000, knockback 1200) end after a few units
+        var body = player.AddComponent<Rigidbody>();
+        body.drag = 5f; // pushes (roll 1500, dash 2000, knockback 1200) end after a few units
+        body.constraints = RigidbodyConstraints.FreezePositionY; // stands on its island
         player.AddComponent<Animator>();
         Sphere(player, new Vector3(0f, 1f, 0f), 0.5f, false);
         PlayerMovement movement = player.AddComponent<PlayerMovement>();
@@ -241,15 +244,15 @@ public static class GameScene
         GameObject final = Ui("Final Victory Panel", hud, 0, 1500, false);
         final.AddComponent<Image>();
         T("Final Victory Message", final.transform, "All bosses defeated!");
-        B("Title", final.transform, null, null, scene.FadeOut, scene.TitleScene);
+        B("Title", final.transform, scene.FadeOut, scene.TitleScene);
         gm.finalVictoryPanel = final;
 
         // Etc.: quit dialog (Escape), FPS readout, screenshot key, fades over everything
         var endApp = Obj("EndApp", null).AddComponent<EndApp>();
         GameObject quitPanel = Ui("Quit Panel", hud, 0, 0, false);
         T("Quit Question", quitPanel.transform, "Quit the game?");
-        B("Quit", quitPanel.transform, null, null, endApp.QuitApp);
-        B("Cancel Quit", quitPanel.transform, null, null, () => { quitPanel.SetActive(false); Time.timeScale = 1f; });
+        B("Quit", quitPanel.transform, endApp.QuitApp);
+        B("Cancel Quit", quitPanel.transform, () => { quitPanel.SetActive(false); Time.timeScale = 1f; });
         endApp.EndAppPanel = quitPanel;
         Obj("FPSDisplay", null).AddComponent<FPSDisplay>();
         Obj("ScreenShotManager", null).AddComponent<ScreenShotManager>();
@@ -299,17 +302,16 @@ public static class GameScene
         return bullet;
     }
 
-    // A pooled coin or gem (tag = pool tag, PlayerPickUp reads it): CoinGemMovement on the root with
-    // the trigger the player meets, and a CoinGemCollider child with its own trigger for the DeathZone.
+    // A pooled coin or gem (tag = pool tag, PlayerPickUp reads it): one object with the trigger that
+    // the player and the DeathZone meet, CoinGemMovement and CoinGemCollider (which hides the object
+    // it sits on).
     static GameObject CoinGem(string tag)
     {
         GameObject root = Prefab(tag);
         root.tag = tag;
         Sphere(root, Vector3.zero, 0.5f, true);
         root.AddComponent<CoinGemMovement>();
-        GameObject child = Engine.Prefab("CoinGemCollider", root.transform);
-        Sphere(child, Vector3.zero, 0.6f, true);
-        child.AddComponent<CoinGemCollider>();
+        root.AddComponent<CoinGemCollider>();
         return root;
     }
 
@@ -322,104 +324,5 @@ public static class GameScene
         manager.sprites = new Sprite[Stages];
         for (int i = 0; i < Stages; i++) manager.sprites[i] = new Sprite { name = "Treasure Sprite " + (i + 1) };
         return treasure;
-    }
-
-    static AudioManager Audio()
-    {
-        var audio = Obj("AudioManager", null).AddComponent<AudioManager>();
-        Transform t = audio.transform;
-        audio.backgroundMusic = new AudioSource[3];
-        for (int i = 0; i < 3; i++)
-        {
-            audio.backgroundMusic[i] = A("Background Music " + (i + 1), t);
-            audio.backgroundMusic[i].enabled = false; // Start enables one at random
-        }
-        audio.basicAtkMusic = A("Basic Attack Sound", t);
-        audio.coinkMusic = A("Coin Sound", t);
-        audio.hitMusic = A("Hit Sound", t);
-        audio.skill1Sound = A("Skill 1 Sound", t);
-        audio.skill2Sound = A("Skill 2 Sound", t);
-        audio.gameoverSound = A("Game Over Sound", t);
-        audio.victorySound = A("Victory Sound", t);
-        audio.dashSound = A("Dash Sound", t);
-        audio.BtnClickSound = A("Button Click Sound", t);
-        audio.enemyAttackSound = A("Enemy Attack Sound", t);
-        audio.explosionSound = A("Explosion Sound", t);
-        audio.loopingEnemyAttackSound = A("Looping Enemy Attack Sound", t);
-        audio.successBtnClickSound = A("Success Click Sound", t);
-        audio.failBtnClickSound = A("Fail Click Sound", t);
-        return audio; // no musicOffIcon: the music switch is on the title screen
-    }
-
-    static AudioSource A(string name, Transform parent) => Obj(name, parent).AddComponent<AudioSource>();
-
-    // A scene object under parent (world position when given), tagged, possibly hidden.
-    static GameObject Obj(string name, Transform parent, Vector3? position = null, string tag = null, bool active = true)
-    {
-        var go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent);
-        if (position.HasValue) go.transform.position = position.Value;
-        if (tag != null) go.tag = tag;
-        if (!active) go.SetActive(false);
-        return go;
-    }
-
-    // A placeholder prefab (art, effect); with a lifetime it removes itself.
-    static GameObject Prefab(string name, float lifetime = 0f)
-    {
-        GameObject go = Engine.Prefab(name);
-        if (lifetime > 0f) go.AddComponent<DestroyOverTime>().destroyTime = lifetime;
-        return go;
-    }
-
-    static SphereCollider Sphere(GameObject go, Vector3 center, float radius, bool trigger)
-    {
-        SphereCollider sphere = go.AddComponent<SphereCollider>();
-        sphere.center = center;
-        sphere.radius = radius;
-        sphere.isTrigger = trigger;
-        return sphere;
-    }
-
-    static BoxCollider Box(GameObject go, Vector3 center, Vector3 size, bool trigger)
-    {
-        BoxCollider box = go.AddComponent<BoxCollider>();
-        box.center = center;
-        box.size = size;
-        box.isTrigger = trigger;
-        return box;
-    }
-
-    // A UI object (RectTransform) under parent, at screen-space (x, y) from the centre when given.
-    static GameObject Ui(string name, Transform parent, float? x = null, float? y = null, bool active = true)
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        if (parent != null) go.transform.SetParent(parent);
-        if (x.HasValue) go.transform.position = new Vector3(x.Value, y.Value, 0f);
-        if (!active) go.SetActive(false);
-        return go;
-    }
-
-    static Image I(string name, Transform parent, float? x = null, float? y = null, bool active = true, Color? color = null)
-    {
-        Image image = Ui(name, parent, x, y, active).AddComponent<Image>();
-        if (color.HasValue) image.color = color.Value;
-        return image;
-    }
-
-    static Text T(string name, Transform parent, string text = "", float? x = null, float? y = null)
-    {
-        Text t = Ui(name, parent, x, y).AddComponent<Text>();
-        t.text = text;
-        return t;
-    }
-
-    static Button B(string name, Transform parent, float? x, float? y, params UnityAction[] onClick)
-    {
-        GameObject go = Ui(name, parent, x, y);
-        go.AddComponent<Image>();
-        Button button = go.AddComponent<Button>();
-        foreach (UnityAction action in onClick) button.onClick.AddListener(action);
-        return button;
     }
 }

@@ -54,12 +54,12 @@ public static class Host
         return true;
     }
 
-    // The Texts of the open scene, object name -> text; only those on screen (active) unless includeInactive.
+    // The Texts of the open scene, object name -> text; only those on screen (active and enabled) unless includeInactive.
     public static Dictionary<string, string> Texts(bool includeInactive = false)
     {
         var texts = new Dictionary<string, string>();
         foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>(includeInactive))
-            texts[text.name] = text.text;
+            if (includeInactive || text.enabled) texts[text.name] = text.text;
         return texts;
     }
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using static Parts;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
@@ -112,8 +113,8 @@ public static class TitleScene
             stages.stageBtnImg[i] = button.GetComponent<Image>();
             stages.stageText[i] = T(name + " Text", button.transform);
             gm.enemyHealthText[i] = T(name + " Enemy HP", button.transform);
-            stages.clearTxtObj[i] = T(name + " Clear", button.transform, "Clear", false).gameObject;
-            stages.perfectClearTxt[i] = T(name + " Perfect", button.transform, "Perfect Clear", false).gameObject;
+            stages.clearTxtObj[i] = T(name + " Clear", button.transform, "Clear", active: false).gameObject;
+            stages.perfectClearTxt[i] = T(name + " Perfect", button.transform, "Perfect Clear", active: false).gameObject;
             GameObject stars = Ui(name + " Stars", button.transform, active: false);
             for (int s = 1; s <= 3; s++) I(name + " Star " + s, stars.transform);
             stages.threeStars[i] = stars;
@@ -221,72 +222,5 @@ public static class TitleScene
         // Fades cover everything
         transition.fadeIn = I("Fade In", canvas).gameObject;
         transition.fadeOut = I("Fade Out", canvas).gameObject;
-    }
-
-    static AudioManager Audio()
-    {
-        var audio = new GameObject("AudioManager").AddComponent<AudioManager>();
-        Transform t = audio.transform;
-        audio.basicAtkMusic = A("Basic Attack Sound", t);
-        audio.coinkMusic = A("Coin Sound", t);
-        audio.backgroundMusic = new AudioSource[3];
-        for (int i = 0; i < 3; i++)
-        {
-            audio.backgroundMusic[i] = A("Background Music " + (i + 1), t);
-            audio.backgroundMusic[i].enabled = false; // Start enables one at random
-        }
-        audio.hitMusic = A("Hit Sound", t);
-        audio.skill1Sound = A("Skill 1 Sound", t);
-        audio.skill2Sound = A("Skill 2 Sound", t);
-        audio.gameoverSound = A("Game Over Sound", t);
-        audio.victorySound = A("Victory Sound", t);
-        audio.dashSound = A("Dash Sound", t);
-        audio.BtnClickSound = A("Button Click Sound", t);
-        audio.enemyAttackSound = A("Enemy Attack Sound", t);
-        audio.explosionSound = A("Explosion Sound", t);
-        audio.loopingEnemyAttackSound = A("Looping Enemy Attack Sound", t);
-        audio.successBtnClickSound = A("Success Click Sound", t);
-        audio.failBtnClickSound = A("Fail Click Sound", t);
-        return audio;
-    }
-
-    static AudioSource A(string name, Transform parent)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent);
-        return go.AddComponent<AudioSource>();
-    }
-
-    // A UI object (RectTransform) under parent, at (x, y) when given.
-    static GameObject Ui(string name, Transform parent, float? x = null, float? y = null, bool active = true)
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        if (parent != null) go.transform.SetParent(parent);
-        if (x.HasValue) go.transform.position = new Vector3(x.Value, y.Value, 0f);
-        if (!active) go.SetActive(false);
-        return go;
-    }
-
-    static Image I(string name, Transform parent, float? x = null, float? y = null, bool active = true, Color? color = null)
-    {
-        Image image = Ui(name, parent, x, y, active).AddComponent<Image>();
-        if (color.HasValue) image.color = color.Value;
-        return image;
-    }
-
-    static Text T(string name, Transform parent, string text = "", bool active = true)
-    {
-        Text t = Ui(name, parent, active: active).AddComponent<Text>();
-        t.text = text;
-        return t;
-    }
-
-    static Button B(string name, Transform parent, params UnityAction[] onClick)
-    {
-        GameObject go = Ui(name, parent);
-        go.AddComponent<Image>();
-        Button button = go.AddComponent<Button>();
-        foreach (UnityAction action in onClick) button.onClick.AddListener(action);
-        return button;
     }
 }

@@ -75,6 +75,9 @@ namespace UnityEngine
 
     public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
+    [Flags]
+    public enum RigidbodyConstraints { None = 0, FreezePositionY = 4 }
+
     public class Rigidbody : Component
     {
         public Vector3 velocity;
@@ -83,6 +86,8 @@ namespace UnityEngine
         public float drag;
         public bool isKinematic;
         public bool useGravity = true;
+        /// <summary>FreezePositionY keeps a body on its ground, which this stand-in does not model.</summary>
+        public RigidbodyConstraints constraints;
         public Vector3 position { get => transform.position; set => transform.position = value; }
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 
@@ -136,6 +141,7 @@ namespace UnityEngine
                     if (c is Rigidbody rb && !rb.isKinematic)
                     {
                         if (rb.drag > 0f) rb.velocity *= 1f / (1f + rb.drag * dt);
+                        if ((rb.constraints & RigidbodyConstraints.FreezePositionY) != 0) rb.velocity.y = 0f;
                         rb.transform.position += rb.velocity * dt;
                     }
                     else if (c is AI.NavMeshAgent agent && agent.enabled && agent.hasPath && !agent.isStopped)
