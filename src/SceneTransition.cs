@@ -79,7 +79,7 @@ public class SceneTransition : MonoBehaviour {
     }
 
     public IEnumerator InvokeTransitions(){
-        yield return new WaitForSeconds(waitingTime);                
+        yield return new WaitForSecondsRealtime(waitingTime);                
         switch(scene){
             case Scene.GameScene:
                 // Resets time scale so a scene left while paused does not open frozen.

@@ -44,9 +44,8 @@ public class StageSelectingManager : MonoBehaviour
 
         for (int i = 0; i < SaveManger.instance.NextStage; i++)
         {
-            // If NextStage exceeds the button count, no stage is unlocked, not even the early
-            // ones.
-            if(SaveManger.instance.NextStage > stageBtn.Length){
+            // NextStage passes the button count once the last stage is cleared; stop at the last button.
+            if(i >= stageBtn.Length){
                 return;
             }
 

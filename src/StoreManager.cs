@@ -89,6 +89,7 @@ public class StoreManager : MonoBehaviour
         }
 
         UploadPurchaseList();
+        UpdateText();
         titleSceneGameManager.GetComponent<TitleSceneGM>().UpdateText();
     }
 

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Component, Behaviour and MonoBehaviour (coroutines, Invoke), YieldInstruction,
-// WaitForSeconds, Coroutine and the inspector attributes, written for this port.
+// WaitForSeconds, WaitForSecondsRealtime, Coroutine and the inspector attributes, written for this port.
 using System;
 using System.Collections;
 
@@ -68,6 +68,16 @@ namespace UnityEngine
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+
+    /// <summary>Waits unscaled time, so it ends while Time.timeScale is 0 (a custom yield: the engine steps it each frame).</summary>
+    public sealed class WaitForSecondsRealtime : IEnumerator
+    {
+        readonly double until;
+        public WaitForSecondsRealtime(float time) { until = Time.unscaledNow + time; }
+        public object Current => null;
+        public bool MoveNext() => Time.unscaledNow < until - 1e-6;
+        public void Reset() { }
     }
 
     public sealed class Coroutine : YieldInstruction
