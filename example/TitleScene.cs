@@ -18,7 +18,6 @@ using UnityEngine.UI;
 //   "Music"               AudioManager.MusicOnOff
 //   "Language"            LocalizationManager.ChangeLanguage
 //   "Leaderboard"         GooglePlayManager.OnclickLeaderBoard
-//   "Exit"                shows the Quit Panel (as Escape does through EndApp)
 //   "Back To Logo"        SceneTransition.LogoScene
 // In "Store Panel":
 //   "Buy No1".."Buy No7", "Equip No1".."Equip No7"   StoreManager.PurchaseWeapon(n-1)
@@ -216,7 +215,6 @@ public static class TitleScene
         audio.musicOffIcon = I("Music Off Icon", music.transform).gameObject;
         B("Language", bottom.transform, localization.ChangeLanguage);
         B("Leaderboard", bottom.transform, googlePlay.OnclickLeaderBoard);
-        B("Exit", bottom.transform, () => quitPanel.SetActive(true));
         B("Back To Logo", bottom.transform, transition.LogoScene);
 
         // Fades cover everything
