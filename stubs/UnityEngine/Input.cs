@@ -35,7 +35,7 @@ namespace UnityEngine
         public static void SetKey(KeyCode key, bool down) => SetKey(KeyName(key), down);
 
         /// <summary>
-        /// Host: presses or releases a key by Unity's name ("q", "escape", "up", "space"...).
+        /// Host: presses or releases a key by Unity's name ("q", "escape"...).
         /// Called between frames, a press counts as "down" in the frame the next Engine.Step runs
         /// (Time.frameCount + 1); pressing a key already held is not a new press.
         /// </summary>
@@ -61,31 +61,7 @@ namespace UnityEngine
 
         static string Normalize(string name) => name == null ? "" : name.Trim().ToLowerInvariant();
 
-        /// <summary>Unity's key name for a KeyCode (KeyCode.Q is "q", KeyCode.Escape is "escape").</summary>
-        internal static string KeyName(KeyCode key)
-        {
-            if (key >= KeyCode.A && key <= KeyCode.Z) return ((char)('a' + (key - KeyCode.A))).ToString();
-            if (key >= KeyCode.Alpha0 && key <= KeyCode.Alpha9) return ((char)('0' + (key - KeyCode.Alpha0))).ToString();
-            switch (key)
-            {
-                case KeyCode.Backspace: return "backspace";
-                case KeyCode.Tab: return "tab";
-                case KeyCode.Return: return "return";
-                case KeyCode.Escape: return "escape";
-                case KeyCode.Space: return "space";
-                case KeyCode.Delete: return "delete";
-                case KeyCode.UpArrow: return "up";
-                case KeyCode.DownArrow: return "down";
-                case KeyCode.RightArrow: return "right";
-                case KeyCode.LeftArrow: return "left";
-                case KeyCode.RightShift: return "right shift";
-                case KeyCode.LeftShift: return "left shift";
-                case KeyCode.RightControl: return "right ctrl";
-                case KeyCode.LeftControl: return "left ctrl";
-                case KeyCode.RightAlt: return "right alt";
-                case KeyCode.LeftAlt: return "left alt";
-                default: return "";
-            }
-        }
+        /// <summary>Unity's key name for a KeyCode (KeyCode.Escape is "escape").</summary>
+        internal static string KeyName(KeyCode key) => key.ToString().ToLowerInvariant();
     }
 }

@@ -1,12 +1,10 @@
-// Stand-in for UnityEngine.UI.Button: a clickable control whose onClick event runs its listeners.
-// A click delivered by the host through OnPointerClick acts only if the button is active, enabled
-// and interactable, as in Unity; onClick.Invoke() calls the listeners regardless.
+// Stand-in for UnityEngine.UI.Button: a clickable control whose onClick event runs its listeners
+// (the host taps it by invoking onClick).
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : Behaviour
     {
         public class ButtonClickedEvent : UnityEvent { }
 
@@ -15,12 +13,5 @@ namespace UnityEngine.UI
         private readonly ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
         public ButtonClickedEvent onClick => m_OnClick;
-
-        /// <summary>Host (as the EventSystem): a click on this button.</summary>
-        public void OnPointerClick(PointerEventData eventData)
-        {
-            if (!isActiveAndEnabled || !interactable) return;
-            m_OnClick.Invoke();
-        }
     }
 }

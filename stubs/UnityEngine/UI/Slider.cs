@@ -2,7 +2,7 @@
 // when the bounds change); nothing is drawn.
 namespace UnityEngine.UI
 {
-    public class Slider : Selectable
+    public class Slider : Behaviour
     {
         [SerializeField] private float m_MinValue = 0f;
         [SerializeField] private float m_MaxValue = 1f;
