@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// Base of the scene tests: a fresh engine saving into a folder of the test's own, the scenes that
+/// example/ builds, and the save file read and written as the game does.
+/// </summary>
+public abstract class SceneTest : IDisposable
+{
+    protected readonly string dir = Path.Combine(Path.GetTempPath(), "scene-test-" + Guid.NewGuid().ToString("N"));
+
+    protected SceneTest()
+    {
+        Directory.CreateDirectory(Path.Combine(dir, "Saves"));
+        Host.Start(dir);
+        LogoSceneGM.firstLogin = true;
+    }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        Directory.Delete(dir, true);
+    }
+
+    protected string SaveFile => Path.Combine(dir, "Saves", "data.json");
+
+    protected PlayerData ReadSave() => JsonUtility.FromJson<PlayerData>(File.ReadAllText(SaveFile));
+
+    /// <summary>Writes a save file (defaults changed by edit) before a scene loads it.</summary>
+    protected void WriteSave(Action<PlayerData> edit)
+    {
+        var data = File.Exists(SaveFile) ? ReadSave() : new PlayerData();
+        edit(data);
+        File.WriteAllText(SaveFile, JsonUtility.ToJson(data));
+    }
+
+    protected static T Get<T>(string objectName) => GameObject.Find(objectName).GetComponent<T>();
+
+    protected static string TextOf(string objectName) => Get<UnityEngine.UI.Text>(objectName).text;
+
+    /// <summary>No script threw during the run.</summary>
+    protected static void AssertNoErrors() => Xunit.Assert.Empty(Engine.Errors);
+}
