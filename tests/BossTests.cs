@@ -140,7 +140,6 @@ public class BossTests : SceneTest
         HitsThePlayer(Placed("RoundAttackCollider(Clone)", spot, 10f, golem));
         Engine.Run(1f);                                                // 1.52 s after the marker came
         Assert.Null(Obj("RoundTarget(Clone)"));
-        AssertNoErrors();
     }
 
     [Fact]
@@ -165,7 +164,6 @@ public class BossTests : SceneTest
         Assert.NotNull(Obj("TornadoBlast(Clone)"));
         Engine.Run(0.2f);
         Assert.Null(Obj("TornadoBlast(Clone)"));
-        AssertNoErrors();
     }
 
     [Fact]
@@ -187,7 +185,6 @@ public class BossTests : SceneTest
         Engine.Run(0.3f);
         Near(worm.fireBlastSpawnPoint.position + worm.transform.forward * 9f, blast.transform.position, 0.05f);
         HitsThePlayer(blast);
-        AssertNoErrors();
     }
 
     [Fact]
@@ -205,7 +202,6 @@ public class BossTests : SceneTest
         Event(dragon, "BiteAttackEnable");
         Placed("Explosion(Clone)", dragon.biteAttackPoint.position, 0f, dragon);
         HitsThePlayer(Placed("RoundAttackCollider(Clone)", spot, 13f, dragon));
-        AssertNoErrors();
     }
 
     // ---------- the other attacks, and the rules the loop rests on ----------
@@ -241,7 +237,6 @@ public class BossTests : SceneTest
         Assert.True(Agent(golem).enabled);
         Assert.Equal(9f, Agent(golem).speed);
         Near(Player.position, Agent(golem).destination, 1e-3f);
-        AssertNoErrors();
     }
 
     [Fact]
@@ -269,7 +264,6 @@ public class BossTests : SceneTest
 
         RunUntil(() => Anim(golem).GetBool("punchAttack"), 4f, "the same attack again");
         Assert.Equal(11f, Agent(golem).speed);
-        AssertNoErrors();
     }
 
     [Fact]
@@ -310,7 +304,6 @@ public class BossTests : SceneTest
         Event(worm, "BiteAttackEnable");
         Placed("Explosion(Clone)", worm.biteAttackPoint.position, 0f, worm);
         Placed("RoundAttackCollider(Clone)", spot, 10f, worm);
-        AssertNoErrors();
     }
 
     [Fact]
@@ -373,7 +366,6 @@ public class BossTests : SceneTest
         Assert.Equal(8, All("FlameStrikeTarget(Clone)").Length);
         Engine.Run(0.2f);
         Assert.Empty(All("FlameStrikeTarget(Clone)"));
-        AssertNoErrors();
     }
 
     [Fact]
@@ -394,7 +386,6 @@ public class BossTests : SceneTest
 
         PlayerMovement.alive = true;                                   // the same spot, alive: it punches
         RunUntil(() => Anim(golem).GetBool("punchAttack"), 0.3f, "punch");
-        AssertNoErrors();
     }
 
     [Fact]
@@ -417,6 +408,5 @@ public class BossTests : SceneTest
         Assert.False(Anim(golem).GetBool("punchAttack") || Anim(golem).GetBool("move"));
         Assert.Equal(1, SaveManger.instance.TotalVictories);
         Assert.Equal(1, ReadSave().totalVictory);
-        AssertNoErrors();
     }
 }

@@ -53,7 +53,6 @@ public class HazardTests : SceneTest
         Rigidbody body = Player.GetComponent<Rigidbody>();
         HitsThePlayer(worm);
         Assert.True(Angle(new Vector3(3f, 0f, 4f), body.velocity) < 1f, "pushed along " + body.velocity);
-        AssertNoErrors();
     }
 
     [Fact]
@@ -80,7 +79,6 @@ public class HazardTests : SceneTest
             Engine.Run(3.1f);                                          // all of them gone
             Assert.Empty(All("FlameStrikeTarget(Clone)").Concat(All("FlameStrike(Clone)")).Concat(All("SmallWorm(Clone)")));
         }
-        AssertNoErrors();
     }
 
     [Fact]
@@ -130,6 +128,5 @@ public class HazardTests : SceneTest
         PlayerHealth.hitable = false;
         Engine.Run(5.1f);                                              // this round's second drop and markers done
         Never(() => All("FallingObjectTarget(Clone)").Length > 0, 16.1f, "a drop on an unhittable player");
-        AssertNoErrors();
     }
 }

@@ -31,7 +31,6 @@ public class LogoSceneTests : SceneTest
         Assert.Equal("0", TextOf("Gem"));
         Assert.Equal("Strength  :  10", TextOf("Strength Stat"));
         Assert.Equal("Death : 0", TextOf("Total Death"));
-        AssertNoErrors();
     }
 
     [Fact]
@@ -88,7 +87,6 @@ public class LogoSceneTests : SceneTest
         Transition.GameScene();
         Engine.Run(1.1f);
         Assert.Equal("GameScene", Scene);
-        AssertNoErrors();
     }
 
     // Fails: WaitForSeconds runs on scaled time, so at timeScale 0 the wait never ends (see report).
@@ -117,7 +115,6 @@ public class LogoSceneTests : SceneTest
         Assert.NotNull(GameObject.Find("Island 2"));
         Assert.Null(GameObject.Find("Island 1"));
         Assert.Equal("Blue Golem", TextOf("Enemy Name"));
-        AssertNoErrors();
     }
 
     [Fact]
@@ -133,6 +130,5 @@ public class LogoSceneTests : SceneTest
         Assert.False(effect == null);
         Engine.Run(0.2f);
         Assert.True(effect == null);
-        AssertNoErrors();
     }
 }

@@ -97,7 +97,6 @@ public class RewardTests : SceneTest
         Assert.Null(GameObject.Find("Damage Text Canvas"));
         Engine.Run(1f);
         Assert.Equal(coins, ActiveCoins().Count);
-        AssertNoErrors();
     }
 
     [Fact]
@@ -129,7 +128,6 @@ public class RewardTests : SceneTest
         Assert.Equal(16 - 5, damages.Min());
         Assert.Equal(16 + 9, damages.Max());
         Assert.Equal(302, SaveManger.instance.TotalHits);
-        AssertNoErrors();
     }
 
     [Fact]
@@ -194,7 +192,6 @@ public class RewardTests : SceneTest
         Engine.Run(0.6f);
         Assert.Equal(Vector3.zero, GM.victoryPanel.transform.position);
         Assert.False(GM.finalVictoryPanel.activeSelf);
-        AssertNoErrors();
     }
 
     [Theory]
@@ -233,7 +230,6 @@ public class RewardTests : SceneTest
         Engine.Run(0.6f);
         Assert.Equal(Vector3.zero, GM.finalVictoryPanel.transform.position);
         Assert.Equal(Vector3.zero, GM.victoryPanel.transform.position);
-        AssertNoErrors();
     }
 
     [Fact]
@@ -274,7 +270,6 @@ public class RewardTests : SceneTest
         Engine.Step();
         Contact(falling.GetComponent<Collider>(), GameObject.Find("DeathZone").GetComponent<Collider>());
         Assert.False(falling.activeSelf);
-        AssertNoErrors();
     }
 
     [Fact]
@@ -295,7 +290,6 @@ public class RewardTests : SceneTest
         Assert.Equal("1", TextOf("Gem Text"));
         Assert.False(gem.activeSelf);
         Assert.Equal(8, Player.GetComponent<PlayerPickUp>().coinPickedUpThisGame);
-        AssertNoErrors();
     }
 
     [Fact]
@@ -342,7 +336,6 @@ public class RewardTests : SceneTest
         Assert.InRange(gemCounts.Count / 400f, 0.33f, 0.47f);
         Assert.Equal(0, gemCounts.Min());
         Assert.Equal(3, gemCounts.Max());
-        AssertNoErrors();
     }
 
     // ---- J26: see-through boss ----
@@ -371,7 +364,6 @@ public class RewardTests : SceneTest
         Assert.False(TransparentManager.transparentActivation);
         Engine.Run(0.5f);
         Assert.Same(BossMesh.originalMaterial, BossMaterial);
-        AssertNoErrors();
     }
 
     [Theory]
@@ -425,7 +417,6 @@ public class RewardTests : SceneTest
         Assert.InRange(treasure.transform.position.y, 0.5f, height - 0.5f);
         Engine.Run(1.1f);
         Assert.Equal(height, treasure.transform.position.y, 2);
-        AssertNoErrors();
     }
 
     // ---- J30: screenshot key; J31: FPS ----

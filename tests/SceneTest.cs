@@ -17,10 +17,13 @@ public abstract class SceneTest : IDisposable
         LogoSceneGM.firstLogin = true;
     }
 
+    /// <summary>No script threw during the test, as no script should in a scene the program builds.</summary>
     public void Dispose()
     {
+        var errors = Engine.Errors.ToArray();
         Engine.Reset();
         Directory.Delete(dir, true);
+        Xunit.Assert.Empty(errors);
     }
 
     protected string SaveFile => Path.Combine(dir, "Saves", "data.json");
@@ -38,7 +41,4 @@ public abstract class SceneTest : IDisposable
     protected static T Get<T>(string objectName) => GameObject.Find(objectName).GetComponent<T>();
 
     protected static string TextOf(string objectName) => Get<UnityEngine.UI.Text>(objectName).text;
-
-    /// <summary>No script threw during the run.</summary>
-    protected static void AssertNoErrors() => Xunit.Assert.Empty(Engine.Errors);
 }

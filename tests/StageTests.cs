@@ -90,7 +90,6 @@ public class StageTests : SceneTest
         Assert.False(gm.countDownText.enabled);
         Engine.Run(57f);                                     // 65.1
         Assert.Equal("1:05", TextOf("Timer"));
-        AssertNoErrors();
     }
 
     [Fact]
@@ -102,7 +101,6 @@ public class StageTests : SceneTest
         Engine.Run(5.1f);
         Assert.NotNull(Obj("Red Dragon(Clone)"));
         Assert.Equal("12000 / 12000", TextOf("Enemy Health Text"));
-        AssertNoErrors();
     }
 
     // J15 movement
@@ -142,7 +140,6 @@ public class StageTests : SceneTest
         from = Player.position;
         Engine.Run(0.5f);
         Near(from, Player.position, 1e-4f);
-        AssertNoErrors();
     }
 
     // J16 joystick
@@ -177,7 +174,6 @@ public class StageTests : SceneTest
         from = Player.position;
         Engine.Run(0.5f);
         Assert.True(Player.position.x < from.x - 3f, "back on the keyboard");
-        AssertNoErrors();
     }
 
     // J17 attacks, skills, roll, cooldown fills
@@ -222,7 +218,6 @@ public class StageTests : SceneTest
         Assert.True(animator.GetBool("Idle"));
         Assert.True(Host.Tap("Attack"));                     // free again: a new swing
         Assert.False(movement.attackBtn.enabled);
-        AssertNoErrors();
     }
 
     [Fact]
@@ -285,7 +280,6 @@ public class StageTests : SceneTest
         Assert.False(movement.skillAttack1Btn.enabled);
         Engine.Run(0.4f);
         Assert.True(movement.skillAttack1Btn.enabled);
-        AssertNoErrors();
     }
 
     // J21 player damage
@@ -337,7 +331,6 @@ public class StageTests : SceneTest
         Assert.False(PlayerMovement.alive);
         Assert.True(animator.GetBool("Death"));
         Assert.True(GameSceneGM.gameover);
-        AssertNoErrors();
     }
 
     [Fact]
@@ -361,7 +354,6 @@ public class StageTests : SceneTest
         Assert.Equal(1, ReadSave().totalDeath);
         player.SendMessage("OnTriggerEnter", deathZone);
         Assert.Equal(1, ReadSave().totalDeath);
-        AssertNoErrors();
     }
 
     // J22 game over
@@ -402,7 +394,6 @@ public class StageTests : SceneTest
         Near(Obj("Center").transform.position, gm.gameOverPanel.transform.position, 1e-3f);
         Assert.Equal("8", TextOf("Game Over Coins"));
         Assert.Equal("1", TextOf("Game Over Gems"));
-        AssertNoErrors();
     }
 
     // J25 camera
@@ -435,7 +426,6 @@ public class StageTests : SceneTest
                 Assert.True(Vector3.Dot(Camera.forward, (aim - Camera.position).normalized) > 0.9999f);
             }
         }
-        AssertNoErrors();
     }
 
     [Fact]
@@ -477,6 +467,5 @@ public class StageTests : SceneTest
         area.OnEndDrag(Pointer(press + new Vector2(-200f, -30f), press));      // let go
         Engine.Run(2f);
         Near(follow, Camera.position, 0.05f);
-        AssertNoErrors();
     }
 }

@@ -54,7 +54,6 @@ public class TitleSceneTests : SceneTest
         Engine.Run(0.1f);
         Assert.Equal(Gm.LuFacePosition.position, Gm.LuFace.transform.position);
         Assert.Equal(Gm.GolemFacePosition.position, Gm.GolemFace.transform.position);
-        AssertNoErrors();
     }
 
     [Fact]
@@ -113,7 +112,6 @@ public class TitleSceneTests : SceneTest
         Assert.Equal("EQUIPED", TextOf("No1 Equip Text"));
         Assert.Equal(0, ReadSave().currentWeaponIndex);
         Assert.Equal("Strength  :  10", TextOf("Strength Stat"));
-        AssertNoErrors();
         Assert.Equal("0", TextOf("Store Gem")); // fails: PurchaseWeapon never refreshes the store's own texts
     }
 
@@ -164,7 +162,6 @@ public class TitleSceneTests : SceneTest
         Assert.Equal("550", TextOf("Coin"));
         PlayerData saved = ReadSave();
         Assert.Equal((550, 1, 1, 1), (saved.coin, saved.strengthLV, saved.speedLV, saved.intelligenceLV));
-        AssertNoErrors();
     }
 
     [Fact]
@@ -250,7 +247,6 @@ public class TitleSceneTests : SceneTest
         Engine.Run(1.1f);
         Assert.Equal("GameScene", SceneManager.GetActiveScene().name);
         Assert.Equal(3, Get<GameSceneGM>("GameSceneGM").currentStage);
-        AssertNoErrors();
     }
 
     [Fact]
@@ -333,7 +329,6 @@ public class TitleSceneTests : SceneTest
         Engine.Run(0.2f);
         Assert.True(audio.basicAtkMusic.isPlaying);
         Assert.Equal(2, audio.GetComponentsInChildren<AudioSource>().Count(s => s.isPlaying));
-        AssertNoErrors();
     }
 
     // ---- J11 language, J12 leaderboard, J13 quit ----
@@ -378,7 +373,6 @@ public class TitleSceneTests : SceneTest
         Tap("Leaderboard");
         Assert.Empty(PlayGamesPlatform.ReportedScores);
         Assert.Equal(0, PlayGamesPlatform.LeaderboardShownCount);
-        AssertNoErrors();
     }
 
     [Fact]
@@ -457,6 +451,5 @@ public class TitleSceneTests : SceneTest
         Assert.InRange(coin.color.a, 0.01f, 0.99f);
         Engine.Run(1.02f);
         Assert.Equal(1f, coin.color.a);
-        AssertNoErrors();
     }
 }
