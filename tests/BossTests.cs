@@ -17,11 +17,7 @@ public class BossTests : SceneTest
     /// <summary>Taps "Stage N" on the title, runs until the boss has appeared and started, and returns its AI.</summary>
     T BossOut<T>(int stage) where T : MonoBehaviour
     {
-        if (stage > 1) WriteSave(d => d.nextStage = stage);
-        Host.Load("TitleScene");
-        Assert.True(Host.Tap("Stage " + stage));
-        for (int i = 0; i < 200 && SceneManager.GetActiveScene().name != "GameScene"; i++) Engine.Step();
-        Assert.Equal("GameScene", SceneManager.GetActiveScene().name);
+        EnterStage(stage);
         opened = Time.time;
         Engine.Run(5.1f);
         T boss = GameObject.FindGameObjectWithTag("Enemy").GetComponent<T>();

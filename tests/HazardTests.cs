@@ -15,11 +15,7 @@ public class HazardTests : SceneTest
 
     void EnterStage(int stage)
     {
-        if (stage > 1) WriteSave(d => d.nextStage = stage);
-        Host.Load("TitleScene");
-        Assert.True(Host.Tap("Stage " + stage));
-        for (int i = 0; i < 200 && SceneManager.GetActiveScene().name != "GameScene"; i++) Engine.Step();
-        Assert.Equal("GameScene", SceneManager.GetActiveScene().name);
+        base.EnterStage(stage);
         opened = Time.time;
     }
 

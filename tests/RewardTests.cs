@@ -15,16 +15,6 @@ public class RewardTests : SceneTest
 {
     // ---- the way in, as the game goes: a save, the title, a stage button, GameScene ----
 
-    /// <summary>Writes the save (stage unlocked), taps "Stage N" on the title and waits until GameScene has started.</summary>
-    void OpenStage(int stage, Action<PlayerData> save = null)
-    {
-        WriteSave(d => { d.nextStage = Math.Max(d.nextStage, stage); save?.Invoke(d); });
-        Host.Load("TitleScene");
-        Assert.True(Host.Tap("Stage " + stage));
-        for (int i = 0; i < 200 && Scene != "GameScene"; i++) Engine.Step();
-        Assert.Equal("GameScene", Scene);
-    }
-
     static string Scene => SceneManager.GetActiveScene().name;
     static GameObject Player => GameObject.FindGameObjectWithTag("Player");
     static GameSceneGM GM => Get<GameSceneGM>("GameSceneGM");
@@ -75,7 +65,7 @@ public class RewardTests : SceneTest
     [Fact]
     public void BasicHitOnTheBossBodyTakesWeaponPlusStrengthDamageShowsItAndDropsCoins()
     {
-        OpenStage(1, d => d.strengthLV = 3);
+        EnterStage(1, d => d.strengthLV = 3);
         BossOut();
         Engine.Run(1f); // controls on at 6 s
         Assert.True(Host.Tap("Attack"));
@@ -102,7 +92,7 @@ public class RewardTests : SceneTest
     [Fact]
     public void SkillTwoTriplesAndTheSkillOneBulletDoublesWithIntelligenceAndHitsVaryFromMinusFiveToPlusNine()
     {
-        OpenStage(1, d => { d.strengthLV = 3; d.intelligenceLV = 10; });
+        EnterStage(1, d => { d.strengthLV = 3; d.intelligenceLV = 10; });
         BossOut();
         Engine.Run(1f);
         Boss.currentHealth = Boss.maxHealth = 1e6f; // room for many hits
@@ -133,7 +123,7 @@ public class RewardTests : SceneTest
     [Fact]
     public void OnceTheGameIsOverHitsDoNothing()
     {
-        OpenStage(1);
+        EnterStage(1);
         BossOut();
         Player.SendMessage("OnTriggerEnter", GameObject.Find("DeathZone").GetComponent<Collider>());
         Assert.True(GameSceneGM.gameover);
@@ -149,7 +139,7 @@ public class RewardTests : SceneTest
     public void KillingTheBossWithThreeHeartsWinsThreeStarsSavedAtOnceThenTreasureAndPanel()
     {
         UnityEngine.Random.InitState(1); // drops with coins in them
-        OpenStage(1);
+        EnterStage(1);
         BossOut();
         Vector3 bossAt = Boss.transform.position;
         KillBoss(() => CoinGemManager.instance.numOfCoinToDrop = -1);
@@ -199,7 +189,7 @@ public class RewardTests : SceneTest
     [InlineData(1)]
     public void FewerHeartsHideTheUpperStarsAndAddFewerAndAReplayUnlocksNothingNew(int hearts)
     {
-        OpenStage(1, d => d.nextStage = 3);
+        EnterStage(1, d => d.nextStage = 3);
         BossOut();
         Player.GetComponent<PlayerHealth>().health = hearts;
         KillBoss();
@@ -215,7 +205,7 @@ public class RewardTests : SceneTest
     [Fact]
     public void ClearingStageFourWithTheOthersPerfectGivesNo7AndDropsTheFinalPanel()
     {
-        OpenStage(4, d => d.enemyList.Take(3).ToList().ForEach(e => e.ifStagedCleared = e.ifPerfectCleared = true));
+        EnterStage(4, d => d.enemyList.Take(3).ToList().ForEach(e => e.ifStagedCleared = e.ifPerfectCleared = true));
         BossOut();
         Assert.Equal("Red Dragon(Clone)", Boss.name);
         KillBoss();
@@ -235,7 +225,7 @@ public class RewardTests : SceneTest
     [Fact]
     public void LeavingForTheTitleRightAfterTheWinShowsItThere()
     {
-        OpenStage(1);
+        EnterStage(1);
         BossOut();
         KillBoss();
         Assert.True(Host.Tap("Title"));
@@ -250,7 +240,7 @@ public class RewardTests : SceneTest
     [Fact]
     public void ADroppedCoinHomesOnThePlayerAfterFourToSixSecondsAtFiftyAndHidesAtFifteenOrInTheDeathZone()
     {
-        OpenStage(1);
+        EnterStage(1);
         Vector3 player = Player.transform.position;
         Vector3 start = player + new Vector3(0f, 0f, 150f); // not reached within 6.3 s at 50 a second
         var coins = Enumerable.Range(0, 5).Select(_ => ObjectPoolingManager.instance.SpawnFromPool("Coin", start, Quaternion.identity)).ToList();
@@ -275,7 +265,7 @@ public class RewardTests : SceneTest
     [Fact]
     public void PickingUpACoinAndAGemSavesThemAtOnceAndUpdatesTheTexts()
     {
-        OpenStage(1, d => d.coin = 100);
+        EnterStage(1, d => d.coin = 100);
         Vector3 at = Player.transform.position;
         GameObject coin = ObjectPoolingManager.instance.SpawnFromPool("Coin", at, Quaternion.identity);
         GameObject gem = ObjectPoolingManager.instance.SpawnFromPool("Gem", at, Quaternion.identity);
@@ -295,7 +285,7 @@ public class RewardTests : SceneTest
     [Fact]
     public void OnStageFourDropsAreZeroToEightCoinsHalfASecondApartAtTheSpotsGemsFortyPercentAndACoinIsWorth17()
     {
-        OpenStage(4);
+        EnterStage(4);
         UnityEngine.Random.InitState(4);
         CoinGemManager drops = CoinGemManager.instance;
         Vector3[] spots = drops.randomSpotsToSpawn.Select(s => s.position).ToArray();
@@ -349,7 +339,7 @@ public class RewardTests : SceneTest
     [Fact]
     public void TheBossTurnsSeeThroughWhileTheCameraRayMeetsItAndBackWhenItMeetsThePlayer()
     {
-        OpenStage(1);
+        EnterStage(1);
         BossOut();
         Vector3 spawn = Player.transform.position;
         Assert.Same(BossMesh.originalMaterial, BossMaterial);
@@ -371,7 +361,7 @@ public class RewardTests : SceneTest
     [InlineData(false)]
     public void AfterVictoryOrGameOverTheBossKeepsItsOriginalMaterial(bool won)
     {
-        OpenStage(1);
+        EnterStage(1);
         BossOut();
         HideBehindTheBoss();
         Engine.Run(2f);
@@ -393,7 +383,7 @@ public class RewardTests : SceneTest
     [InlineData(3, false)]
     public void TheSavedWeaponAloneShowsAndTheCrownOnlyWithAllFourStagesCleared(int cleared, bool crown)
     {
-        OpenStage(1, d => { d.currentWeaponIndex = 2; d.enemyList.Take(cleared).ToList().ForEach(e => e.ifStagedCleared = true); });
+        EnterStage(1, d => { d.currentWeaponIndex = 2; d.enemyList.Take(cleared).ToList().ForEach(e => e.ifStagedCleared = true); });
         Engine.Step();
         var equip = Player.GetComponent<PlayerItemEquipManager>();
         Assert.Equal(new[] { false, false, true, false, false, false, false }, equip.weapon.Select(w => w.activeSelf));
@@ -407,7 +397,7 @@ public class RewardTests : SceneTest
     [InlineData(3, 10f)]
     public void TheTreasureAfterTheWinTakesTheStagesSpriteAndRisesToItsHeightInTwoSeconds(int stage, float height)
     {
-        OpenStage(stage);
+        EnterStage(stage);
         BossOut();
         KillBoss();
         Engine.Run(3.6f);
@@ -429,7 +419,7 @@ public class RewardTests : SceneTest
         try
         {
             ScreenShotManager.counter = 0;
-            OpenStage(1);
+            EnterStage(1);
             Input.SetKey("q", true);
             Engine.Step();
             Assert.True(File.Exists(Path.Combine(dir, "Screenshot0.png")));
@@ -450,7 +440,7 @@ public class RewardTests : SceneTest
     [Fact]
     public void TheFpsLabelSettlesOnTheFrameTimeTopLeftInFourPercentOfTheScreen()
     {
-        OpenStage(1);
+        EnterStage(1);
         Engine.Run(2f);
         var label = GUI.Labels.Single(l => l.text.Contains("fps"));
         Assert.Equal("20.0 ms (50 fps)", label.text);

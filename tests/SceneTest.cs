@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
 
 /// <summary>
 /// Base of the scene tests: a fresh engine saving into a folder of the test's own, the scenes that
@@ -23,7 +25,7 @@ public abstract class SceneTest : IDisposable
         var errors = Engine.Errors.ToArray();
         Engine.Reset();
         Directory.Delete(dir, true);
-        Xunit.Assert.Empty(errors);
+        Assert.Empty(errors);
     }
 
     protected string SaveFile => Path.Combine(dir, "Saves", "data.json");
@@ -36,6 +38,20 @@ public abstract class SceneTest : IDisposable
         var data = File.Exists(SaveFile) ? ReadSave() : new PlayerData();
         edit(data);
         File.WriteAllText(SaveFile, JsonUtility.ToJson(data));
+    }
+
+    /// <summary>
+    /// Taps "Stage N" on the title screen (the save edited first when asked) and returns when GameScene
+    /// has just opened: its Start has run.
+    /// </summary>
+    protected GameSceneGM EnterStage(int stage = 1, Action<PlayerData> edit = null)
+    {
+        if (stage > 1 || edit != null) WriteSave(d => { d.nextStage = Math.Max(d.nextStage, stage); edit?.Invoke(d); });
+        Host.Load("TitleScene");
+        Assert.True(Host.Tap("Stage " + stage));
+        for (int i = 0; i < 200 && SceneManager.GetActiveScene().name != "GameScene"; i++) Engine.Step();
+        Assert.Equal("GameScene", SceneManager.GetActiveScene().name);
+        return Get<GameSceneGM>("GameSceneGM");
     }
 
     protected static T Get<T>(string objectName) => GameObject.Find(objectName).GetComponent<T>();

@@ -11,18 +11,6 @@ using Xunit;
 /// Times in comments are seconds since GameScene opened.</summary>
 public class StageTests : SceneTest
 {
-    // Taps "Stage N" on the title screen (the save edited first when asked) and returns when
-    // GameScene has just opened: its Start has run and its clock starts here.
-    GameSceneGM EnterStage(int stage = 1, Action<PlayerData> edit = null)
-    {
-        if (stage > 1 || edit != null) WriteSave(d => { d.nextStage = Math.Max(d.nextStage, stage); edit?.Invoke(d); });
-        Host.Load("TitleScene");
-        Assert.True(Host.Tap("Stage " + stage));
-        for (int i = 0; i < 200 && SceneManager.GetActiveScene().name != "GameScene"; i++) Engine.Step();
-        Assert.Equal("GameScene", SceneManager.GetActiveScene().name);
-        return Get<GameSceneGM>("GameSceneGM");
-    }
-
     static GameObject Obj(string name) => GameObject.Find(name);
     static Transform Player => Obj("Player").transform;
     static Transform Camera => Obj("Main Camera").transform;
