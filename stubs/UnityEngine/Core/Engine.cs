@@ -15,7 +15,6 @@ namespace UnityEngine
         internal static bool inFixed;
         internal static float frameDelta;
         public static float time => (float)now;
-        public static float unscaledTime => (float)unscaledNow;
         public static float deltaTime => inFixed ? fixedDeltaTime : frameDelta * timeScale;
         public static float unscaledDeltaTime => frameDelta;
         public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -275,7 +274,6 @@ namespace UnityEngine
         }
 
         internal static void Invoke(MonoBehaviour owner, string method, float time) => invokes.Add((owner, method, Time.now + time));
-        internal static void CancelInvoke(MonoBehaviour owner) => invokes.RemoveAll(i => i.owner == (object)owner);
 
         static void StepInvokes()
         {

@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public bool isTrigger;
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         /// <summary>Distance along the ray to this collider, or null.</summary>
         internal virtual float? Intersect(Ray ray) => null;
     }
@@ -73,8 +72,6 @@ namespace UnityEngine
         public Transform transform => collider?.transform;
     }
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
     [Flags]
     public enum RigidbodyConstraints { None = 0, FreezePositionY = 4 }
 
@@ -84,25 +81,14 @@ namespace UnityEngine
         public float mass = 1f;
         /// <summary>Linear damping, as Unity's drag: velocity *= 1 / (1 + drag * step).</summary>
         public float drag;
-        public bool isKinematic;
-        public bool useGravity = true;
         /// <summary>FreezePositionY keeps a body on its ground, which this stand-in does not model.</summary>
         public RigidbodyConstraints constraints;
         public Vector3 position { get => transform.position; set => transform.position = value; }
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force / mass * Time.fixedDeltaTime; break;
-                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
-            }
-        }
+        /// <summary>A force over one fixed step: velocity += force / mass * step.</summary>
+        public void AddForce(Vector3 force) => velocity += force / mass * Time.fixedDeltaTime;
         public void MovePosition(Vector3 p) => transform.position = p;
-        public void MoveRotation(Quaternion q) => transform.rotation = q;
     }
 
     public static class Physics
@@ -138,7 +124,7 @@ namespace UnityEngine
                 if (!g.live) continue;
                 foreach (var c in g.components.ToArray())
                 {
-                    if (c is Rigidbody rb && !rb.isKinematic)
+                    if (c is Rigidbody rb)
                     {
                         if (rb.drag > 0f) rb.velocity *= 1f / (1f + rb.drag * dt);
                         if ((rb.constraints & RigidbodyConstraints.FreezePositionY) != 0) rb.velocity.y = 0f;
@@ -162,7 +148,6 @@ namespace UnityEngine.AI
         public float speed = 3.5f;
         public float angularSpeed = 120f;
         public float acceleration = 8f;
-        public float stoppingDistance;
         public bool updateRotation = true;
         public bool isStopped;
 
@@ -171,13 +156,11 @@ namespace UnityEngine.AI
             get => target;
             set { target = value; hasPath = true; }
         }
-        public bool SetDestination(Vector3 d) { destination = d; return true; }
 
         internal void Move(float dt)
         {
             Vector3 p = transform.position, flat = new Vector3(target.x, p.y, target.z);
             Vector3 way = flat - p;
-            if (way.magnitude <= stoppingDistance) return;
             transform.position = Vector3.MoveTowards(p, flat, speed * dt);
             if (updateRotation && way.sqrMagnitude > 1e-8f) transform.rotation = Quaternion.LookRotation(way);
         }
