@@ -78,7 +78,7 @@ public static class GameScene
         body.drag = 5f; // pushes (roll 1500, dash 2000, knockback 1200) end after a few units
         body.constraints = RigidbodyConstraints.FreezePositionY; // stands on its island
         player.AddComponent<Animator>();
-        Sphere(player, new Vector3(0f, 1f, 0f), 0.5f, false);
+        Sphere(player, new Vector3(0f, 1f, 0f), 1f, false); // the body, from the ground up
         PlayerMovement movement = player.AddComponent<PlayerMovement>();
         PlayerHealth health = player.AddComponent<PlayerHealth>();
         PlayerPickUp pickUp = player.AddComponent<PlayerPickUp>();

@@ -2,11 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 // The engine's part for the example and the tests: builds each scene when it loads, taps buttons,
-// reads the texts on screen.
+// reads the texts on screen; for the start program also the frame's contacts and clip events, drags
+// and keys.
 public static class Host
 {
     static readonly Dictionary<string, Action> Builders = new Dictionary<string, Action>
@@ -52,6 +54,42 @@ public static class Host
         if (button == null || !button.enabled) return false;
         button.onClick.Invoke();
         return true;
+    }
+
+    // One frame of the start program: Engine.Step, then the trigger contacts and the clips' events.
+    public static void Frame(float dt)
+    {
+        Engine.Step(dt);
+        Contacts.Step();
+        Clips.Step();
+    }
+
+    static GameObject held;
+    static PointerEventData pointer;
+
+    // Presses the active control of that name at its centre and drags it by (dx, dy) screen pixels, held
+    // until Release: OnPointerDown, then OnDrag. False when there is no such control.
+    public static bool Drag(string controlName, float dx, float dy)
+    {
+        Release();
+        GameObject go = GameObject.Find(controlName);
+        if (go == null || go.GetComponent<IDragHandler>() == null) return false;
+        Vector2 centre = go.transform.position;
+        held = go;
+        pointer = new PointerEventData { position = centre, pressPosition = centre };
+        go.GetComponent<IPointerDownHandler>()?.OnPointerDown(pointer);
+        pointer.position = centre + new Vector2(dx, dy);
+        go.GetComponent<IDragHandler>().OnDrag(pointer);
+        return true;
+    }
+
+    // Lets go of the control held by Drag: OnPointerUp, then OnEndDrag.
+    public static void Release()
+    {
+        if (held == null) return;
+        held.GetComponent<IPointerUpHandler>()?.OnPointerUp(pointer);
+        held.GetComponent<IEndDragHandler>()?.OnEndDrag(pointer);
+        held = null;
     }
 
     // The Texts of the open scene, object name -> text; only those on screen (active and enabled) unless includeInactive.
