@@ -299,6 +299,7 @@ public class GameSceneGM : MonoBehaviour
         if (SaveManger.instance.IfPerfectCleared[0] == true && SaveManger.instance.IfPerfectCleared[1] == true && SaveManger.instance.IfPerfectCleared[2] == true && SaveManger.instance.IfPerfectCleared[3] == true)
         {
             SaveManger.instance.WeaponPurchase(6);
+            savedData.Save();
         }
         // The final panel shows only while playing stage 4 once it is recorded as cleared.
         if (SaveManger.instance.CurrentStage == lastStage && SaveManger.instance.IfStagedCleared[3] == true)

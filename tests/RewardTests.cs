@@ -217,6 +217,7 @@ public class RewardTests : SceneTest
         Assert.Equal(6f, GameObject.Find("Treasure(Clone)").transform.position.y, 2);
         Engine.Run(1.5f); // 7.1 s
         Assert.True(SaveManger.instance.ReturnWeaponPurchase(6));
+        Assert.True(ReadSave().weaponList[6].weaponPurchase);
         Engine.Run(0.6f);
         Assert.Equal(Vector3.zero, GM.finalVictoryPanel.transform.position);
         Assert.Equal(Vector3.zero, GM.victoryPanel.transform.position);
