@@ -9,11 +9,13 @@ using UnityEngine;
 public static class Clips
 {
     // Placeholder times in seconds from the clip's start, kept here like art.
+    static readonly (string name, float time)[] BasicAttack =
+        { ("BasicAttackEnableCollider", 0.2f), ("BasicAttackDisableCollider", 0.35f), ("EndOfBasicAttack", 0.5f) };
     static readonly Dictionary<string, (string name, float time)[]> Player = new Dictionary<string, (string, float)[]>
     {
-        { "Attack", new[] { ("BasicAttackEnableCollider", 0.2f), ("BasicAttackDisableCollider", 0.35f), ("EndOfBasicAttack", 0.5f) } },
-        { "Attack2", new[] { ("BasicAttackEnableCollider", 0.2f), ("BasicAttackDisableCollider", 0.35f), ("EndOfBasicAttack", 0.5f) } },
-        { "Attack3", new[] { ("BasicAttackEnableCollider", 0.2f), ("BasicAttackDisableCollider", 0.35f), ("EndOfBasicAttack", 0.5f) } },
+        { "Attack", BasicAttack },
+        { "Attack2", BasicAttack },
+        { "Attack3", BasicAttack },
         { "SkillAttack1", new[] { ("SpawnSkillAttackOneBullet", 0.3f), ("EndOfSkillAttackOne", 0.6f) } },
         { "SkillAttack2", new[] { ("SkillAttackTwoDashFoward", 0.1f), ("SkillAttackTwoEnableCollider", 0.2f), ("SkillAttackTwoDisableCollider", 0.5f), ("EndOfSkillAttackTwo", 0.7f) } },
         { "Roll", new[] { ("StartOfRoll", 0.05f), ("MiddleOfRoll", 0.3f), ("EndOfRoll", 0.6f) } },

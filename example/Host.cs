@@ -73,13 +73,14 @@ public static class Host
     {
         Release();
         GameObject go = GameObject.Find(controlName);
-        if (go == null || go.GetComponent<IDragHandler>() == null) return false;
+        IDragHandler dragged = go == null ? null : go.GetComponent<IDragHandler>();
+        if (dragged == null) return false;
         Vector2 centre = go.transform.position;
         held = go;
         pointer = new PointerEventData { position = centre, pressPosition = centre };
         go.GetComponent<IPointerDownHandler>()?.OnPointerDown(pointer);
         pointer.position = centre + new Vector2(dx, dy);
-        go.GetComponent<IDragHandler>().OnDrag(pointer);
+        dragged.OnDrag(pointer);
         return true;
     }
 
