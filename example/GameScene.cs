@@ -76,7 +76,7 @@ public static class GameScene
         Transform pt = player.transform;
         var body = player.AddComponent<Rigidbody>();
         body.drag = 5f; // pushes (roll 1500, dash 2000, knockback 1200) end after a few units
-        body.constraints = RigidbodyConstraints.FreezePositionY; // stands on its island
+        body.useGravity = true; // stands on its island, falls past its edge
         player.AddComponent<Animator>();
         Sphere(player, new Vector3(0f, 1f, 0f), 1f, false); // the body, from the ground up
         PlayerMovement movement = player.AddComponent<PlayerMovement>();

@@ -1,5 +1,6 @@
 // Stand-in for Unity's physics (Collider, SphereCollider, BoxCollider, Rigidbody, Physics.Raycast) and
-// UnityEngine.AI.NavMeshAgent: bodies and agents move in the fixed step; contacts are the host's part.
+// UnityEngine.AI.NavMeshAgent: bodies (with gravity, onto solid boxes) and agents move in the fixed step;
+// contacts are the host's part.
 using System;
 using System.Linq;
 
@@ -72,17 +73,15 @@ namespace UnityEngine
         public Transform transform => collider?.transform;
     }
 
-    [Flags]
-    public enum RigidbodyConstraints { None = 0, FreezePositionY = 4 }
-
     public class Rigidbody : Component
     {
         public Vector3 velocity;
         public float mass = 1f;
         /// <summary>Linear damping, as Unity's drag: velocity *= 1 / (1 + drag * step).</summary>
         public float drag;
-        /// <summary>FreezePositionY keeps a body on its ground, which this stand-in does not model.</summary>
-        public RigidbodyConstraints constraints;
+        /// <summary>Falls at 9.81 units/s² unless its feet stand on another object's solid box. Off unless
+        /// set, as the prefabs' own settings are not ported.</summary>
+        public bool useGravity;
         public Vector3 position { get => transform.position; set => transform.position = value; }
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 
@@ -116,6 +115,22 @@ namespace UnityEngine
             return hit;
         }
 
+        /// <summary>Whether the body's feet are at the top of another object's solid box or at most half a unit below it.</summary>
+        static bool OnGround(Rigidbody rb)
+        {
+            var down = new Ray(rb.position + Vector3.up * 0.5f, -Vector3.up);
+            foreach (var g in Engine.SceneObjects())
+            {
+                if (!g.activeInHierarchy || g == rb.gameObject) continue;
+                foreach (var box in g.components.OfType<BoxCollider>())
+                {
+                    float? d = box.enabled && !box.isTrigger ? box.Intersect(down) : null;
+                    if (d > 0f && d <= 0.5f) return true; // 0: the ray starts inside, the feet are deeper
+                }
+            }
+            return false;
+        }
+
         /// <summary>One fixed step: bodies move by their velocity, agents toward their destination.</summary>
         internal static void Step(float dt)
         {
@@ -127,7 +142,11 @@ namespace UnityEngine
                     if (c is Rigidbody rb)
                     {
                         if (rb.drag > 0f) rb.velocity *= 1f / (1f + rb.drag * dt);
-                        if ((rb.constraints & RigidbodyConstraints.FreezePositionY) != 0) rb.velocity.y = 0f;
+                        if (rb.useGravity)
+                        {
+                            rb.velocity.y -= 9.81f * dt;
+                            if (rb.velocity.y < 0f && OnGround(rb)) rb.velocity.y = 0f;
+                        }
                         rb.transform.position += rb.velocity * dt;
                     }
                     else if (c is AI.NavMeshAgent agent && agent.enabled && agent.hasPath && !agent.isStopped)
