@@ -39,10 +39,8 @@ public class SaveManger : MonoBehaviour
 
         //Set the current location for mobile is different.
         if(mobilePlatformChecker){
-            // persistentDataPath is joined without a separator, so the file sits beside that
-            // folder rather than inside it; Load and Save repeat the same string, so all three
-            // must change together.
-            currentFilePath = Application.persistentDataPath + "data.text";
+            // Load and Save repeat the same string, so all three must change together.
+            currentFilePath = Application.persistentDataPath + "/data.text";
         }
         else{
         // The Saves folder must already exist under dataPath; WriteAllText does not create
@@ -91,15 +89,16 @@ public class SaveManger : MonoBehaviour
     public void Load()
     {
         if(mobilePlatformChecker){
-            saveString = File.ReadAllText(Application.persistentDataPath + "data.text");
+            saveString = File.ReadAllText(Application.persistentDataPath + "/data.text");
         }
         else{
             saveString = File.ReadAllText(Application.dataPath + "/Saves/data.json");
         }
 
         // FromJson replaces playerData entirely, so any field missing from the file takes its
-        // default value.
-        playerData = JsonUtility.FromJson<PlayerData>(saveString);
+        // default value. An empty or cut-off file keeps the data in memory (the defaults at launch).
+        try { playerData = JsonUtility.FromJson<PlayerData>(saveString) ?? playerData; }
+        catch (ArgumentException) { }
         DataToLoad();
            
         Debug.Log("GAME LOADED");
@@ -111,7 +110,7 @@ public class SaveManger : MonoBehaviour
         saveString = JsonUtility.ToJson(playerData);
      
         if(mobilePlatformChecker){
-            File.WriteAllText(Application.persistentDataPath + "data.text", saveString);
+            File.WriteAllText(Application.persistentDataPath + "/data.text", saveString);
         }
         else{
             File.WriteAllText(Application.dataPath + "/Saves/data.json", saveString);

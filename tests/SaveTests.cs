@@ -75,13 +75,28 @@ public class SaveTests : IDisposable
     }
 
     [Fact]
-    public void OnAndroidTheFileSitsBesidePersistentDataPath()
+    public void OnAndroidTheFileSitsInsidePersistentDataPath()
     {
         Application.platform = RuntimePlatform.Android;
-        Application.persistentDataPath = Path.Combine(dir, "p");
+        Application.persistentDataPath = Directory.CreateDirectory(Path.Combine(dir, "p")).FullName;
         NewManager();
-        Assert.True(File.Exists(Path.Combine(dir, "pdata.text")));
+        Assert.True(File.Exists(Path.Combine(dir, "p", "data.text")));
         Assert.False(File.Exists(SaveFile));
+    }
+
+    [Fact]
+    public void AnEmptyOrCutOffFileStartsFromTheDefaultsAndIsWrittenAfresh()
+    {
+        foreach (string broken in new[] { "", "{\"coin\":5,\"ge" })
+        {
+            File.WriteAllText(SaveFile, broken);
+            var save = NewManager();
+            Assert.Equal((0, 7), (save.Coin, save.NumberOfWeapon));
+            Engine.Step();
+            Assert.Equal(7, JsonUtility.FromJson<PlayerData>(File.ReadAllText(SaveFile)).weaponList.Count);
+            UnityEngine.Object.Destroy(save.gameObject);
+            Engine.Step();
+        }
     }
 
     [Fact]

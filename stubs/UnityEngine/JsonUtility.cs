@@ -1,5 +1,7 @@
 // Stand-in for UnityEngine.JsonUtility: JSON of an object's public fields, as Unity saves them (not
-// properties), through System.Text.Json.
+// properties), through System.Text.Json. As in Unity, empty text gives null and bad JSON throws
+// ArgumentException.
+using System;
 using System.Reflection;
 using System.Text.Json;
 using System.Text.Json.Serialization.Metadata;
@@ -16,7 +18,12 @@ namespace UnityEngine
 
         public static string ToJson(object obj) => JsonSerializer.Serialize(obj, obj.GetType(), options);
 
-        public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, options);
+        public static T FromJson<T>(string json)
+        {
+            if (string.IsNullOrEmpty(json)) return default(T);
+            try { return JsonSerializer.Deserialize<T>(json, options); }
+            catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message, e); }
+        }
 
         static void FieldsOnly(JsonTypeInfo info)
         {
