@@ -10,7 +10,7 @@ using UnityEngine.UI;
 //
 // Buttons (GameObject name -> handler). Those inside a closed panel can be tapped once it is open.
 // On the title screen:
-//   "Touch To Start"      TitleSceneGM.ClickTouchToStart, hides itself, bottom buttons to center, logo to top center
+//   "Touch To Start"      TitleSceneGM.ClickTouchToStart, hides itself, bottom buttons to bottom center, logo to top center
 //                         (pressed by TitleSceneGM itself when LogoSceneGM.firstLogin is false)
 //   "Stage 1".."Stage 4"  SceneTransition.FadeOut + SelectStage(n) (disabled while locked)
 //   "Store"               UITweenManager.DropDown(Store Panel)

@@ -72,7 +72,7 @@ public class UITweenManager : MonoBehaviour
     {
         Transform myCaughtMonsters = ui.GetComponent<Transform>();
 
-        myCaughtMonsters.DOMove(center.position, 0.8f, true);
+        myCaughtMonsters.DOMove(bottomCenter.position, 0.8f, true);
     }
 
     void SetActive(GameObject UItoChange, bool boolean)
@@ -110,15 +110,16 @@ public class UITweenManager : MonoBehaviour
             btnClicked = !btnClicked;
             RectTransform rectTrans = ui.GetComponent<RectTransform>();
 
+            Vector3 startPosition = rectTrans.position;
             Transform uiTransform = ui.GetComponent<Transform>();
-            uiTransform.DOPunchPosition(new Vector3(2, 2, 0), 0.4f, 15, 1).OnComplete(() => InitializePosition(ui, rectTrans));
+            uiTransform.DOPunchPosition(new Vector3(2, 2, 0), 0.4f, 15, 1).OnComplete(() => InitializePosition(ui, startPosition));
         }
 
     }
 
-    void InitializePosition(GameObject ui, RectTransform rectTrans) // 흔들리기 시작한 위치로 다시 돌아오기
+    void InitializePosition(GameObject ui, Vector3 startPosition) // 흔들리기 시작한 위치로 다시 돌아오기
     {
-        ui.GetComponent<RectTransform>().position = rectTrans.position;
+        ui.GetComponent<RectTransform>().position = startPosition;
         btnClicked = !btnClicked;
     }
 

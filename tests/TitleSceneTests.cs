@@ -84,9 +84,9 @@ public class TitleSceneTests : SceneTest
         Engine.Run(0.1f);
         Assert.Equal(new Vector3(0, 400, 0), logo.position);
         Engine.Run(0.14f);
-        Assert.NotEqual(Vector3.zero, buttons.position);
+        Assert.NotEqual(new Vector3(0, -400, 0), buttons.position);
         Engine.Run(0.06f);
-        Assert.Equal(Vector3.zero, buttons.position);
+        Assert.Equal(new Vector3(0, -400, 0), buttons.position);
     }
 
     // ---- J4 weapon store ----
@@ -267,7 +267,6 @@ public class TitleSceneTests : SceneTest
         Assert.Equal(new[] { true, false, false, false }, stages.perfectClearTxt.Select(o => o.activeSelf));
     }
 
-    // Fails: clearing stage 4 sets NextStage 5, and UpdateStageList then unlocks nothing (see report).
     [Fact]
     public void AfterTheLastStageIsClearedEveryStageStaysOpen()
     {
