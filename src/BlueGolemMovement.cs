@@ -371,6 +371,7 @@ public class BlueGolemMovement : MonoBehaviour, IEnemy, IObjectWithTag
         gameSceneGM.Victory();
         // Only a coroutine started by this string name can be stopped by it.
         StopCoroutine("UpdateMovement");
+        StopCoroutine("Waiting");
         gameOverCheck = true;
     }
 

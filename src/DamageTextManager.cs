@@ -29,8 +29,8 @@ public class DamageTextManager : MonoBehaviour
             DMGTextAnimator.SetBool("Play", true);
         }
         DMGText.text = string.Empty + damageToGive;
-        // Each call starts its own timer. The canvas hides 1.5 s after the earliest pending call,
-        // even if a newer number appeared since.
+        // Each call restarts the timer, so the canvas hides 1.5 s after the newest number.
+        StopCoroutine("DisableTextCanvas");
         StartCoroutine("DisableTextCanvas");
     }
 

@@ -408,6 +408,7 @@ public class PinkQueenWormMovement : MonoBehaviour, IEnemy, IObjectWithTag
 
         gameSceneGM.Victory();
         StopCoroutine("UpdateMovement");
+        StopCoroutine("Waiting");
         gameOverCheck = true;
     }
     public void InitializeTag()

@@ -484,6 +484,7 @@ public class RedDragonMovement : MonoBehaviour,IEnemy,IObjectWithTag
 
 
         StopCoroutine("UpdateMovement");
+        StopCoroutine("Waiting");
         gameOverCheck = true;
     }
 

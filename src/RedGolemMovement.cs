@@ -311,6 +311,7 @@ public class RedGolemMovement : MonoBehaviour, IEnemy, IObjectWithTag
         // Because of gameOverCheck, Victory is called only once per death.
         gameSceneGM.Victory();
         StopCoroutine("UpdateMovement");
+        StopCoroutine("Waiting");
         gameOverCheck = true;
     }
 

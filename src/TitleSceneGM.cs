@@ -96,8 +96,8 @@ public class TitleSceneGM : MonoBehaviour
                 //null error process
                 if (treasureImg[i]==null)
                 {
-                    // This leaves the whole loop, so images after a missing one stay unlit.
-                    return;
+                    // Skips only the missing image; the images after it still light up.
+                    continue;
                 }
                 treasureImg[i].color = new Color(255f, 255f, 255f, 255f);
             }
