@@ -6,9 +6,9 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Issue 6, the bosses on their stages (J19: 1 Red Golem, 2 Blue Golem, 3 Pink Queen Worm, 4 Red Dragon).
+/// The bosses on their stages (1 Red Golem, 2 Blue Golem, 3 Pink Queen Worm, 4 Red Dragon).
 /// The host sends the clips' events and the physics' contacts. Times are seconds since GameScene opened;
-/// a boss appears at 5 s. The hazards (J20) are in HazardTests.
+/// a boss appears at 5 s. The hazards are in HazardTests.
 /// </summary>
 public class BossTests : SceneTest
 {

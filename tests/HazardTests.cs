@@ -6,7 +6,7 @@ using Xunit;
 using static BossTests;
 
 /// <summary>
-/// Issue 6, the boss hazards in GameScene (J20): damage colliders (EnemyAttack), falling objects,
+/// The boss hazards in GameScene: damage colliders (EnemyAttack), falling objects,
 /// flame strikes and small worms. The dragon's breath (RedDragonAttackManager) is in BossTests.
 /// </summary>
 public class HazardTests : SceneTest

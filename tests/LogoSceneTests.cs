@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Issue 3: start-up sign-in (J1), scene transitions (J9), timed destroy (J32).</summary>
+/// <summary>Start-up sign-in, scene transitions and timed destroy.</summary>
 public class LogoSceneTests : SceneTest
 {
     static string Scene => SceneManager.GetActiveScene().name;
@@ -89,7 +89,7 @@ public class LogoSceneTests : SceneTest
         Assert.Equal("GameScene", Scene);
     }
 
-    // Fails: WaitForSeconds runs on scaled time, so at timeScale 0 the wait never ends (see report).
+    // SceneTransition waits on real time: at timeScale 0 a wait on scaled time would never end.
     [Fact]
     public void ATransitionStartedWhilePausedStillOpensItsSceneWithTimeRunning()
     {

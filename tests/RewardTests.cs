@@ -8,8 +8,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 5, the fight's outcome: damage to the boss (J18), victory (J23), coins and gems (J24),
-/// see-through boss (J26), equipment (J27), treasure (J28), screenshot key (J30), FPS (J31).
+/// The fight's outcome: damage to the boss, victory, coins and gems, see-through boss, equipment,
+/// treasure, screenshot key, FPS.
 /// </summary>
 public class RewardTests : SceneTest
 {
@@ -60,7 +60,7 @@ public class RewardTests : SceneTest
 
     static Vector3 Flat(Vector3 v) => new Vector3(v.x, 0f, v.z);
 
-    // ---- J18: damage to the boss ----
+    // ---- damage to the boss ----
 
     [Fact]
     public void BasicHitOnTheBossBodyTakesWeaponPlusStrengthDamageShowsItAndDropsCoins()
@@ -133,7 +133,7 @@ public class RewardTests : SceneTest
         Assert.Null(GameObject.Find("Damage Text Canvas"));
     }
 
-    // ---- J23: victory ----
+    // ---- victory ----
 
     [Fact]
     public void KillingTheBossWithThreeHeartsWinsThreeStarsSavedAtOnceThenTreasureAndPanel()
@@ -236,7 +236,7 @@ public class RewardTests : SceneTest
         Assert.Equal("Enter", TextOf("Stage 2 Text"));
     }
 
-    // ---- J24: coins and gems ----
+    // ---- coins and gems ----
 
     [Fact]
     public void ADroppedCoinHomesOnThePlayerAfterFourToSixSecondsAtFiftyAndHidesAtFifteenOrInTheDeathZone()
@@ -329,7 +329,7 @@ public class RewardTests : SceneTest
         Assert.Equal(3, gemCounts.Max());
     }
 
-    // ---- J26: see-through boss ----
+    // ---- see-through boss ----
 
     static EnemyTransparentManager BossMesh => GameObject.Find("Mesh").GetComponent<EnemyTransparentManager>();
     static Material BossMaterial => GameObject.Find("Mesh").GetComponent<SkinnedMeshRenderer>().material;
@@ -377,7 +377,7 @@ public class RewardTests : SceneTest
         Assert.Same(BossMesh.originalMaterial, BossMaterial);
     }
 
-    // ---- J27: equipment ----
+    // ---- equipment ----
 
     [Theory]
     [InlineData(4, true)]
@@ -391,7 +391,7 @@ public class RewardTests : SceneTest
         Assert.Equal(crown, equip.crown.activeSelf);
     }
 
-    // ---- J28: treasure ----
+    // ---- treasure ----
 
     [Theory]
     [InlineData(2, 8f)]
@@ -410,7 +410,7 @@ public class RewardTests : SceneTest
         Assert.Equal(height, treasure.transform.position.y, 2);
     }
 
-    // ---- J30: screenshot key; J31: FPS ----
+    // ---- screenshot key; FPS ----
 
     [Fact]
     public void PressingQWritesScreenshot0ThenScreenshot1()

@@ -5,7 +5,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>J3: SaveManger writes, reads and keeps saving the progress file.</summary>
+/// <summary>SaveManger writes, reads and keeps saving the progress file.</summary>
 public class SaveTests : IDisposable
 {
     readonly string dir = Path.Combine(Path.GetTempPath(), "save-test-" + Guid.NewGuid().ToString("N"));

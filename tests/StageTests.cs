@@ -7,7 +7,8 @@ using UnityEngine.UI;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Xunit;
 
-/// <summary>Issue 5 in GameScene, reached by the title's stage buttons: J14, J15, J16, J17, J21, J22, J25.
+/// <summary>GameScene, reached by the title's stage buttons: stage start, movement, joystick, attacks,
+/// player damage, game over, camera.
 /// Times in comments are seconds since GameScene opened.</summary>
 public class StageTests : SceneTest
 {
@@ -38,7 +39,7 @@ public class StageTests : SceneTest
     static PointerEventData Pointer(Vector2 position, Vector2 press) =>
         new PointerEventData { position = position, pressPosition = press };
 
-    // J14 stage start
+    // stage start
 
     [Fact]
     public void StageOneOpensOnIsland1ThenBarBossControlsAndCountdownComeInTurnAndTheTimerCounts()
@@ -91,7 +92,7 @@ public class StageTests : SceneTest
         Assert.Equal("12000 / 12000", TextOf("Enemy Health Text"));
     }
 
-    // J15 movement
+    // movement
 
     [Fact]
     public void HorizontalAxisMovesAndTurnsThePlayerAtItsSpeedOnlyWhileControlsAreOnAndItLives()
@@ -130,7 +131,7 @@ public class StageTests : SceneTest
         Near(from, Player.position, 1e-4f);
     }
 
-    // J16 joystick
+    // joystick
 
     [Fact]
     public void JoystickPressAndDragSetItsDirectionAndKnobDriveThePlayerAndReleaseRecentres()
@@ -164,7 +165,7 @@ public class StageTests : SceneTest
         Assert.True(Player.position.x < from.x - 3f, "back on the keyboard");
     }
 
-    // J17 attacks, skills, roll, cooldown fills
+    // attacks, skills, roll, cooldown fills
 
     [Fact]
     public void BasicAttackSwingsOnceDisablesItsButtonForItsCooldownAndItsEventsDriveTheHitCollider()
@@ -270,7 +271,7 @@ public class StageTests : SceneTest
         Assert.True(movement.skillAttack1Btn.enabled);
     }
 
-    // J21 player damage
+    // player damage
 
     [Fact]
     public void HitsTakeTheHealthDownIconByIconWithTumbleFlashKnockbackAndShakeUntilDeath()
@@ -344,7 +345,7 @@ public class StageTests : SceneTest
         Assert.Equal(1, ReadSave().totalDeath);
     }
 
-    // J22 game over
+    // game over
 
     [Fact]
     public void GameOverSavesDeathAndTimeAtOnceClosesInStopsTheMusicAndDropsThePanelAtFiveSeconds()
@@ -384,7 +385,7 @@ public class StageTests : SceneTest
         Assert.Equal("1", TextOf("Game Over Gems"));
     }
 
-    // J25 camera
+    // camera
 
     [Fact]
     public void CameraFacesTheHeroThenFollowsSlowlyThenFullyAndTheViewpointButtonCyclesAndSaves()

@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 4: the title scene's jobs (J2, J4-J8, J10-J13, J29), through TitleScene as example/ builds it.</summary>
+/// <summary>The title scene, through TitleScene as example/ builds it.</summary>
 public class TitleSceneTests : SceneTest
 {
     // What TitleSceneGM.UpdateTreasureImage and StoreManager.CheckWeaponNo7 write (not Color.white).
@@ -28,7 +28,7 @@ public class TitleSceneTests : SceneTest
         foreach (string b in buttons) Assert.True(Host.Tap(b), b);
     }
 
-    // ---- J2 title ----
+    // ---- title ----
 
     [Fact]
     public void FreshTitleShowsStartingStatsNoTreasureNoCrownAndTheFacesSlideIn()
@@ -89,7 +89,7 @@ public class TitleSceneTests : SceneTest
         Assert.Equal(new Vector3(0, -400, 0), buttons.position);
     }
 
-    // ---- J4 weapon store ----
+    // ---- weapon store ----
 
     [Fact]
     public void BuyingNo2AfterTestCoinsEquipsItAndSavesIt()
@@ -143,7 +143,7 @@ public class TitleSceneTests : SceneTest
         Assert.Equal(new Color(255f, 255f, 255f), Store.no7Image.GetComponent<Image>().color);
     }
 
-    // ---- J5 upgrades, J6 test coins ----
+    // ---- upgrades, test coins ----
 
     [Fact]
     public void UpgradesAfterTestCoinsRaiseEachStatAndSaveTheCoinsLeft()
@@ -198,7 +198,7 @@ public class TitleSceneTests : SceneTest
         Assert.Equal((1000, 100), (ReadSave().coin, ReadSave().gem));
     }
 
-    // ---- J7 quests ----
+    // ---- quests ----
 
     [Fact]
     public void CollectingTheFinishedHitQuestPaysFiveGemsAndRaisesItsTarget()
@@ -234,7 +234,7 @@ public class TitleSceneTests : SceneTest
         Assert.Equal((0, 0), (ReadSave().gem, ReadSave().totalPlayTimeQuestLv));
     }
 
-    // ---- J8 stage select ----
+    // ---- stage select ----
 
     [Fact]
     public void NextStage3UnlocksStages1To3AndTappingStage3OpensIt()
@@ -275,7 +275,7 @@ public class TitleSceneTests : SceneTest
         Assert.All(Get<StageSelectingManager>("StageSelectingManager").stageText, t => Assert.Equal("Enter", t.text));
     }
 
-    // ---- J10 music ----
+    // ---- music ----
 
     [Fact]
     public void MusicButtonMutesAndTheNextSceneStartsMutedUntilItIsTurnedOnAgain()
@@ -330,7 +330,7 @@ public class TitleSceneTests : SceneTest
         Assert.Equal(2, audio.GetComponentsInChildren<AudioSource>().Count(s => s.isPlaying));
     }
 
-    // ---- J11 language, J12 leaderboard, J13 quit ----
+    // ---- language, leaderboard, quit ----
 
     [Fact]
     public void LanguageButtonSwitchesToKoreanTheNextSceneKeepsItAndItSwitchesBack()
@@ -389,7 +389,7 @@ public class TitleSceneTests : SceneTest
         Assert.Equal(frame, Time.frameCount);
     }
 
-    // ---- J29 UI tweens ----
+    // ---- UI tweens ----
 
     [Fact]
     public void StorePanelDropsToCentreInWholeUnitsStaysAndCloseLiftsItToTopThenHidesIt()
