@@ -118,11 +118,11 @@ public class AudioManager : MonoBehaviour
     /// Keys must match the cases in MusicDelay, and unknown keys are ignored. For example,
     /// "dashsound" plays dashSound 0.2 s later.
     /// </summary>
-    public void SoundActivate(string a)
+    public void SoundActivate(string soundName)
     {
         if (!musicOn) { return; }
 
-        switch (a)
+        switch (soundName)
         {
             case "skill1sound":
                 StartCoroutine(MusicDelay(0.35f, "skill1sound"));
@@ -138,11 +138,11 @@ public class AudioManager : MonoBehaviour
         }
     }
 
-    public IEnumerator MusicDelay(float delayTime, string a)
+    public IEnumerator MusicDelay(float delayTime, string soundName)
     {
         yield return new WaitForSeconds(delayTime);
 
-        switch (a)
+        switch (soundName)
         {
             case "skill1sound":
                 skill1Sound.Play();

@@ -197,9 +197,9 @@ public class BlueGolemMovement : MonoBehaviour, IEnemy, IObjectWithTag
         RaycastHit hit;
         // Scaled only so DrawRay shows the real length. Raycast limits distance with rayRange
         // itself.
-        Vector3 raycastDirextion = transform.TransformDirection(Vector3.forward) * rayRange;
-        Ray ray = new Ray(rayShootPosition.position, raycastDirextion);
-        Debug.DrawRay(rayShootPosition.position, raycastDirextion, Color.green);
+        Vector3 raycastDirection = transform.TransformDirection(Vector3.forward) * rayRange;
+        Ray ray = new Ray(rayShootPosition.position, raycastDirection);
+        Debug.DrawRay(rayShootPosition.position, raycastDirection, Color.green);
 
         if (Physics.Raycast(ray, out hit, rayRange))
         {
@@ -228,12 +228,12 @@ public class BlueGolemMovement : MonoBehaviour, IEnemy, IObjectWithTag
             // Punch and spin hold the golem in place. Waiting turns the agent back on. The shock
             // wave keeps the agent on and only stops rotation.
             agent.enabled = false;
-            GameObject temp = Instantiate(roundTargetPrefab, playerTrans.position, playerTrans.rotation);
-            temp.GetComponent<Transform>().localScale = new Vector3(10f, 0.2f, 10f);
+            GameObject roundTarget = Instantiate(roundTargetPrefab, playerTrans.position, playerTrans.rotation);
+            roundTarget.GetComponent<Transform>().localScale = new Vector3(10f, 0.2f, 10f);
             // Stored so the damage collider spawned later by the animation event lands where the
             // player stood at telegraph time, even if they have moved since.
-            roundTargetSpawnPosition = temp.GetComponent<Transform>().position;
-            Destroy(temp, 1.5f);
+            roundTargetSpawnPosition = roundTarget.GetComponent<Transform>().position;
+            Destroy(roundTarget, 1.5f);
             animator.SetBool("punchAttack", true);
             animator.SetBool("move", false);
             animator.SetBool("idle", false);
@@ -246,10 +246,10 @@ public class BlueGolemMovement : MonoBehaviour, IEnemy, IObjectWithTag
                 agent.destination = this.transform.position;
                 agent.updateRotation = false;
             }
-            GameObject temp = Instantiate(lineTarget, this.transform.position, this.transform.rotation);
+            GameObject line = Instantiate(lineTarget, this.transform.position, this.transform.rotation);
             // Parented so the line marker turns and moves with the golem.
-            temp.GetComponent<Transform>().parent = this.transform;
-            Destroy(temp, 1.5f);
+            line.GetComponent<Transform>().parent = this.transform;
+            Destroy(line, 1.5f);
             animator.SetBool("shockWaveAttack", true);
             animator.SetBool("move", false);
             animator.SetBool("idle", false);
@@ -263,10 +263,10 @@ public class BlueGolemMovement : MonoBehaviour, IEnemy, IObjectWithTag
                 agent.updateRotation = false;
             }
             agent.enabled = false;
-            GameObject temp = Instantiate(roundTargetPrefab, this.transform.position, this.transform.rotation);
-            temp.GetComponent<Transform>().localScale = new Vector3(18f, 0.2f, 18f);
-            roundTargetSpawnPosition = temp.GetComponent<Transform>().position;
-            Destroy(temp, 1.5f);
+            GameObject roundTarget = Instantiate(roundTargetPrefab, this.transform.position, this.transform.rotation);
+            roundTarget.GetComponent<Transform>().localScale = new Vector3(18f, 0.2f, 18f);
+            roundTargetSpawnPosition = roundTarget.GetComponent<Transform>().position;
+            Destroy(roundTarget, 1.5f);
             animator.SetBool("spinAttack", true);
             animator.SetBool("move", false);
             animator.SetBool("idle", false);
@@ -307,10 +307,10 @@ public class BlueGolemMovement : MonoBehaviour, IEnemy, IObjectWithTag
                 randomNumber = Random.Range(0, 3);
                 break;
             case "PunchAttackEnable":
-                GameObject effectTemp1;
-                effectTemp1 = Instantiate(explosionPrefab, attackPoint.position, attackPoint.rotation);
-                effectTemp1.transform.parent = this.transform;
-                Destroy(effectTemp1, 3f);
+                GameObject punchEffect;
+                punchEffect = Instantiate(explosionPrefab, attackPoint.position, attackPoint.rotation);
+                punchEffect.transform.parent = this.transform;
+                Destroy(punchEffect, 3f);
                 
                 roundAttackCollider = Instantiate(roundAttackColliderPrefab, roundTargetSpawnPosition, Quaternion.identity);
                 // Same 10-unit scale as the punch telegraph, so the hit area matches the marker.
@@ -320,10 +320,10 @@ public class BlueGolemMovement : MonoBehaviour, IEnemy, IObjectWithTag
                 AudioManager.instance.EnemeyAttackMusicOn(0f);
                 break;
             case "SpinAttackEffect":
-                GameObject effectTemp2;
-                effectTemp2 = Instantiate(runePrefab, runeSpawnPoint.position, runeSpawnPoint.rotation);
-                effectTemp2.transform.parent = this.transform;
-                Destroy(effectTemp2, 2f);
+                GameObject runeStone;
+                runeStone = Instantiate(runePrefab, runeSpawnPoint.position, runeSpawnPoint.rotation);
+                runeStone.transform.parent = this.transform;
+                Destroy(runeStone, 2f);
                 break;
             case "SpinAttackEnable":
                 AudioManager.instance.EnemeyAttackMusicOn(0f);

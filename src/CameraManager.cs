@@ -88,8 +88,8 @@ public class CameraManager : MonoBehaviour
                     // past the hero instead of straight down at it.
                     case 3:
                         mainCamTrans.position = smoothedPosition;
-                        Vector3 offset = target.transform.position + new Vector3(0, 2, 0);
-                        mainCamTrans.LookAt(offset);
+                        Vector3 lookAtPoint = target.transform.position + new Vector3(0, 2, 0);
+                        mainCamTrans.LookAt(lookAtPoint);
                         break;
                     default:
                         mainCamTrans.position = smoothedPosition;
@@ -99,9 +99,9 @@ public class CameraManager : MonoBehaviour
 
                 break;
             case Mode.CloseUp:
-                Vector3 h = target.position + closeupOffset;
-                Vector3 hh = Vector3.Lerp(mainCamTrans.position, h, smoothSpeed[1] * Time.deltaTime);
-                mainCamTrans.position = hh;
+                Vector3 closeUpPosition = target.position + closeupOffset;
+                Vector3 smoothedCloseUpPosition = Vector3.Lerp(mainCamTrans.position, closeUpPosition, smoothSpeed[1] * Time.deltaTime);
+                mainCamTrans.position = smoothedCloseUpPosition;
                 mainCamTrans.LookAt(target);
                 break;
             // Shake and DisableFollow leave the transform alone, so a tween or other
@@ -109,9 +109,9 @@ public class CameraManager : MonoBehaviour
             case Mode.Shake:
                 break;
             case Mode.FaceCloseUp:
-                Vector3 i = target.position + facingOffSet;
-                Vector3 ii = Vector3.Lerp(mainCamTrans.position, i, smoothSpeed[1] * Time.deltaTime);
-                mainCamTrans.position = ii;
+                Vector3 facingPosition = target.position + facingOffSet;
+                Vector3 smoothedFacingPosition = Vector3.Lerp(mainCamTrans.position, facingPosition, smoothSpeed[1] * Time.deltaTime);
+                mainCamTrans.position = smoothedFacingPosition;
                 mainCamTrans.LookAt(target);
                 break;
             case Mode.RotateAround:

@@ -65,10 +65,10 @@ public class CoinGemManager : MonoBehaviour
 
     public IEnumerator SpawnGem()
     {
-        int randomNumer = Random.Range(0, 10);
+        int randomNumber = Random.Range(0, 10);
 
         // Only values 6 to 9 pass, so gems drop 40% of the time, 0 to 3 of them.
-        if (randomNumer > 5)
+        if (randomNumber > 5)
         {
             numOfGemToDrop = Random.Range(0, 4);
             for (int i = 0; i < numOfGemToDrop; i++)

@@ -44,10 +44,10 @@ public class FlameStrikeSpawnManager : MonoBehaviour
         // 8 and 7 points give 5.
         for(int i = 0 ; i < spawnPoints.Length * 4 / 5; i++)
         {
-            GameObject effectTemp;
-            effectTemp = Instantiate(roundTargetPrefab, spawnPoints[listOfRandomNum[i]].position, spawnPoints[listOfRandomNum[i]].rotation);
-            effectTemp.GetComponent<Transform>().localScale = new Vector3(3f, 1.5f, 3f);
-            Destroy(effectTemp, 2.9f);
+            GameObject roundTarget;
+            roundTarget = Instantiate(roundTargetPrefab, spawnPoints[listOfRandomNum[i]].position, spawnPoints[listOfRandomNum[i]].rotation);
+            roundTarget.GetComponent<Transform>().localScale = new Vector3(3f, 1.5f, 3f);
+            Destroy(roundTarget, 2.9f);
         }
     }
     

@@ -20,7 +20,7 @@ public class GameSceneGM : MonoBehaviour
     [Header("[Enemy]")]
     public GameObject[] enemy;
     public static bool spawned;
-    GameObject enemySpwaned;
+    GameObject enemySpawned;
     public GameObject spawnEffectPrefab;
 
     [Header("[Player]")]
@@ -172,14 +172,14 @@ public class GameSceneGM : MonoBehaviour
         // Start, it appears at 5 s and the effect is removed at 6 s.
         GameObject enemyObj = Instantiate(enemy[currentStage - 1], enemySpawnPoints[currentStage - 1].position, Quaternion.identity);
         enemyObj.SetActive(false);
-        enemySpwaned = enemyObj;
-        var spawnEffectPrefabGameObject = Instantiate(spawnEffectPrefab, enemySpawnPoints[currentStage - 1].position, enemySpawnPoints[currentStage - 1].rotation);
-        spawnEffectPrefabGameObject.GetComponent<Transform>().rotation = Quaternion.Euler(-90.0F, 0, 0);
+        enemySpawned = enemyObj;
+        var spawnEffect = Instantiate(spawnEffectPrefab, enemySpawnPoints[currentStage - 1].position, enemySpawnPoints[currentStage - 1].rotation);
+        spawnEffect.GetComponent<Transform>().rotation = Quaternion.Euler(-90.0F, 0, 0);
         yield return new WaitForSeconds(pauseTime + 1.0F);
         enemyObj.SetActive(true);
         spawned = true;
         yield return new WaitForSeconds(1.0F);
-        Destroy(spawnEffectPrefabGameObject);     
+        Destroy(spawnEffect);     
     }
 
     public void GameOver()
@@ -286,7 +286,7 @@ public class GameSceneGM : MonoBehaviour
         
         yield return new WaitForSeconds(1.5F);
         // The treasure drops where the enemy was placed by SpawnEnemy.
-        var treasureSpawn = Instantiate(treasurePrefab, enemySpwaned.GetComponent<Transform>().position, Quaternion.identity);
+        var treasureSpawn = Instantiate(treasurePrefab, enemySpawned.GetComponent<Transform>().position, Quaternion.identity);
         controllerCanvas.SetActive(false);
         yield return new WaitForSeconds(pauseTime);
         treasure[currentStage -1].SetActive(true);

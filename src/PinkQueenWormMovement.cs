@@ -329,9 +329,9 @@ public class PinkQueenWormMovement : MonoBehaviour, IEnemy, IObjectWithTag
     /// Called by animation events, which pass the name as a string. A name with no matching case
     /// falls through to default and sends the boss back to idle.
     /// </summary>
-    public void AttackAnimationEvent(string name)
+    public void AttackAnimationEvent(string eventName)
     {
-        switch (name)
+        switch (eventName)
         {
             case "TurnIdle":
                 state = State.Idle;
@@ -348,9 +348,9 @@ public class PinkQueenWormMovement : MonoBehaviour, IEnemy, IObjectWithTag
             case "SpawnWormsEnable":
                 
                 SmallWormSpawnManager.instance.SpawnWorm();
-                GameObject spawnedRingImapct = Instantiate(ringImapctPrefab, roundTargetSpawnPosition, Quaternion.identity);
-                spawnedRingImapct.transform.parent = this.transform;
-                Destroy(spawnedRingImapct, 3f);
+                GameObject spawnedRingImpact = Instantiate(ringImapctPrefab, roundTargetSpawnPosition, Quaternion.identity);
+                spawnedRingImpact.transform.parent = this.transform;
+                Destroy(spawnedRingImpact, 3f);
 
                 roundAttackCollider = Instantiate(roundAttackColliderPrefab, roundTargetSpawnPosition, Quaternion.identity);
                 roundAttackCollider.GetComponent<Transform>().localScale = new Vector3(13f, 0.2f, 13f);

@@ -394,8 +394,8 @@ public class PlayerMovement : MonoBehaviour, IObjectWithTag, IPlayer
                 // The basic attack hit collider is switched off in case the roll cut a swing
                 // short.
                 basicAttackSphereCollider.enabled = false;
-                GameObject Roll = Instantiate(rollEffectPrefab, transform.position, transform.rotation);
-                Destroy(Roll, 2f);
+                GameObject rollEffect = Instantiate(rollEffectPrefab, transform.position, transform.rotation);
+                Destroy(rollEffect, 2f);
                 break;
             case "MiddleOfRoll":
                 PlayerHealth.hitable = true;

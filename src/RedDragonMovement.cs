@@ -316,14 +316,14 @@ public class RedDragonMovement : MonoBehaviour,IEnemy,IObjectWithTag
             }
             agent.enabled = false;
 
-            GameObject firetarget = Instantiate(roundTargetPrefab, playerTrans.position, playerTrans.rotation);
-            firetarget.gameObject.GetComponent<Transform>().localScale = new Vector3(13f, 0.2f, 13f);
+            GameObject biteTarget = Instantiate(roundTargetPrefab, playerTrans.position, playerTrans.rotation);
+            biteTarget.gameObject.GetComponent<Transform>().localScale = new Vector3(13f, 0.2f, 13f);
             // Stored because the damage collider spawns later at the mark, not at where the player
             // is then.
-            roundTargetSpawnPosition = firetarget.gameObject.GetComponent<Transform>().position;
+            roundTargetSpawnPosition = biteTarget.gameObject.GetComponent<Transform>().position;
             
 
-            Destroy(firetarget, 1.35f);
+            Destroy(biteTarget, 1.35f);
 
             animator.SetBool("biteAttack", true);
             animator.SetBool("move", false);
@@ -387,9 +387,9 @@ public class RedDragonMovement : MonoBehaviour,IEnemy,IObjectWithTag
     /// <summary>
     /// Called by animation clip events; the string names the moment in the clip.
     /// </summary>
-    public void AnimationEvent(string a)
+    public void AnimationEvent(string eventName)
     {
-        switch (a)
+        switch (eventName)
         {
             case "TurnIdle":
                 state = State.Idle;
@@ -410,9 +410,9 @@ public class RedDragonMovement : MonoBehaviour,IEnemy,IObjectWithTag
 
             case "BiteAttackEnable":
 
-                GameObject firetarget = Instantiate(explosionPrefab, biteAttackPoint.position, Quaternion.identity);
-                firetarget.transform.parent = transform;
-                Destroy(firetarget, 3f);
+                GameObject explosion = Instantiate(explosionPrefab, biteAttackPoint.position, Quaternion.identity);
+                explosion.transform.parent = transform;
+                Destroy(explosion, 3f);
 
                 roundAttackCollider=Instantiate(roundAttackColliderPrefab, roundTargetSpawnPosition,Quaternion.identity);
                 roundAttackCollider.GetComponent<Transform>().localScale= new Vector3(13f, 0.2f, 13f);

@@ -164,9 +164,9 @@ public class RedGolemMovement : MonoBehaviour, IEnemy, IObjectWithTag
         else if (randomNumber == 1) rayRange = 5;
 
         RaycastHit hit;
-        Vector3 fac = transform.TransformDirection(Vector3.forward) * rayRange;
-        Ray ray = new Ray(rayShootPosition.position, fac);
-        Debug.DrawRay(rayShootPosition.position, fac, Color.green);
+        Vector3 raycastDirection = transform.TransformDirection(Vector3.forward) * rayRange;
+        Ray ray = new Ray(rayShootPosition.position, raycastDirection);
+        Debug.DrawRay(rayShootPosition.position, raycastDirection, Color.green);
 
         if (Physics.Raycast(ray, out hit, rayRange))
         {
@@ -252,9 +252,9 @@ public class RedGolemMovement : MonoBehaviour, IEnemy, IObjectWithTag
     /// Called by animation events. The strings must match the event names in the clips. Any unknown
     /// name falls back to Idle.
     /// </summary>
-    public void AttackAnimationEvent(string a)
+    public void AttackAnimationEvent(string eventName)
     {
-        switch (a)
+        switch (eventName)
         {
             case "TurnIdle":
                 state = State.Idle;

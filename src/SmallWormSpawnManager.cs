@@ -38,9 +38,9 @@ public class SmallWormSpawnManager : MonoBehaviour
         for (int i = 0; i < listOfRandomNum.Count; i++)
         {
             var tmp = listOfRandomNum[i];
-            var r = Random.Range(i, listOfRandomNum.Count);
-            listOfRandomNum[i] = listOfRandomNum[r];
-            listOfRandomNum[r] = tmp;
+            var randomIndex = Random.Range(i, listOfRandomNum.Count);
+            listOfRandomNum[i] = listOfRandomNum[randomIndex];
+            listOfRandomNum[randomIndex] = tmp;
         }
 
         // Uses 80% of the points, rounded down: 10 points give 8, 4 give 3, and 1 gives 0.

@@ -270,8 +270,8 @@ public class StoreManager : MonoBehaviour
     public void ResultTxt(string result){
         // Stops the previous hide timer so a new message stays up a full 2 seconds.
         StopAllCoroutines();
-        Text i = resultTxtGameObj.GetComponentInChildren<Text>();
-        i.text = "" + result;
+        Text resultText = resultTxtGameObj.GetComponentInChildren<Text>();
+        resultText.text = "" + result;
         StartCoroutine(ResultTxtCoroutine());
     }
 

@@ -34,10 +34,10 @@ public class TitleSceneGM : MonoBehaviour
         Time.timeScale = 1f;
 
         //Lu’s face background image pos
-        Transform LufaceRect = LuFace.GetComponent<Transform>();
-        LufaceRect.DOMove(LuFacePosition.position, 1.2f);
-        Transform GolemfaceRect = GolemFace.GetComponent<Transform>();
-        GolemfaceRect.DOMove(GolemFacePosition.position, 1.2f);
+        Transform luFaceTransform = LuFace.GetComponent<Transform>();
+        luFaceTransform.DOMove(LuFacePosition.position, 1.2f);
+        Transform golemFaceTransform = GolemFace.GetComponent<Transform>();
+        golemFaceTransform.DOMove(GolemFacePosition.position, 1.2f);
 
         // ClickTouchToStart clears firstLogin, so only the first title visit shows the start
         // prompt; later visits press it automatically.
@@ -65,15 +65,15 @@ public class TitleSceneGM : MonoBehaviour
             gemText[i].text = "" + SaveManger.instance.Gem;
         }
 
-        int WI = SaveManger.instance.CurrentWeaponIndex;
+        int weaponIndex = SaveManger.instance.CurrentWeaponIndex;
 
         // Example: StrengthLV 3 with weapon strength 4 shows "Strength  :  10".
-        strengthLVText.text = "Strength  :  " + (SaveManger.instance.StrengthLV * 2 + SaveManger.instance.WeaponStrength[WI]);
+        strengthLVText.text = "Strength  :  " + (SaveManger.instance.StrengthLV * 2 + SaveManger.instance.WeaponStrength[weaponIndex]);
         // Example: SpeedLV 5 shows 0.4.
         speedLVText.text = "Speed  :  " + SaveManger.instance.SpeedLV * 0.08f;
-        intelligenceLVText.text = "Intelligence  :  " + (SaveManger.instance.IntelligenceLV +SaveManger.instance.WeaponIntelligence[WI]);
+        intelligenceLVText.text = "Intelligence  :  " + (SaveManger.instance.IntelligenceLV +SaveManger.instance.WeaponIntelligence[weaponIndex]);
         // Example: LuckLV 2 with weapon luck 3 shows 13%.
-        luckLVText.text = "Luck  :  " + (SaveManger.instance.LuckLV * 5 + SaveManger.instance.WeaponLuck[WI]) + "%";
+        luckLVText.text = "Luck  :  " + (SaveManger.instance.LuckLV * 5 + SaveManger.instance.WeaponLuck[weaponIndex]) + "%";
 
         totalDeathText.text = "Death : " + SaveManger.instance.TotalDeath;
         totalVictoryText.text = "Victory : " + SaveManger.instance.TotalVictories;

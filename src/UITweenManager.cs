@@ -42,9 +42,9 @@ public class UITweenManager : MonoBehaviour
         // The panel is activated before the tween starts so the slide is visible. The true
         // argument snaps the movement to whole units.
         UItoDrop.SetActive(true);
-        Transform UItoDropTranform = UItoDrop.GetComponent<Transform>();
+        Transform UItoDropTransform = UItoDrop.GetComponent<Transform>();
 
-        UItoDropTranform.DOMove(center.position, 0.5f, true).OnComplete(() => SetActive(UItoDrop, true)); // 원래 ui 위치로 내려옴
+        UItoDropTransform.DOMove(center.position, 0.5f, true).OnComplete(() => SetActive(UItoDrop, true)); // 원래 ui 위치로 내려옴
     }
 
     public void PushUp(GameObject UItoLift)
@@ -54,30 +54,30 @@ public class UITweenManager : MonoBehaviour
             return;
         }
 
-        Transform UItoLiftTranform = UItoLift.GetComponent<Transform>();
+        Transform UItoLiftTransform = UItoLift.GetComponent<Transform>();
         // The panel is deactivated only after the 0.3 s lift finishes, so it leaves the screen
         // before it hides.
-        UItoLiftTranform.DOMove(top.position, 0.3f, true).OnComplete(() => SetActive(UItoLift, false)); // ui가 위로 올라감
+        UItoLiftTransform.DOMove(top.position, 0.3f, true).OnComplete(() => SetActive(UItoLift, false)); // ui가 위로 올라감
     }
 
     public void MoveTopCenterUI(GameObject ui)
     {
-        Transform caughtMonsters = ui.GetComponent<Transform>();
+        Transform uiTransform = ui.GetComponent<Transform>();
 
-        caughtMonsters.DOMove(topCenter.position, 0.6f, true);
+        uiTransform.DOMove(topCenter.position, 0.6f, true);
     }
 
 
     public void MoveBottomCenterUI(GameObject ui)
     {
-        Transform myCaughtMonsters = ui.GetComponent<Transform>();
+        Transform uiTransform = ui.GetComponent<Transform>();
 
-        myCaughtMonsters.DOMove(bottomCenter.position, 0.8f, true);
+        uiTransform.DOMove(bottomCenter.position, 0.8f, true);
     }
 
-    void SetActive(GameObject UItoChange, bool boolean)
+    void SetActive(GameObject UItoChange, bool active)
     {
-        if (boolean)
+        if (active)
         {
             UItoChange.SetActive(true);
         }
