@@ -286,7 +286,7 @@ public class GameSceneGM : MonoBehaviour
         
         yield return new WaitForSeconds(1.5F);
         // The treasure drops where the enemy was placed by SpawnEnemy.
-        var treasureSpawn = Instantiate(treasurePrefab, enemySpawned.GetComponent<Transform>().position, Quaternion.identity);
+        Instantiate(treasurePrefab, enemySpawned.GetComponent<Transform>().position, Quaternion.identity);
         controllerCanvas.SetActive(false);
         yield return new WaitForSeconds(pauseTime);
         treasure[currentStage -1].SetActive(true);

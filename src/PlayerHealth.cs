@@ -60,7 +60,7 @@ public class PlayerHealth : MonoBehaviour , IPlayer
             // any other result falls to default.
             health -= damageTaken;
 
-            GameObject hitEffectParticle = Instantiate(hitEffect, hitPosition.position, hitPosition.rotation);
+            Instantiate(hitEffect, hitPosition.position, hitPosition.rotation);
 
             redPanel.SetActive(true);
             // The panel tints red over 0.2 s. The callback then hides it and makes it transparent

@@ -367,12 +367,12 @@ public class RedDragonMovement : MonoBehaviour,IEnemy,IObjectWithTag
 
         if(randomNumber==0)
         {
-            GameObject AttackSign = Instantiate(circleLight, runeSpawnPoint.position, runeSpawnPoint.rotation);
+            Instantiate(circleLight, runeSpawnPoint.position, runeSpawnPoint.rotation);
         }
 
         if( randomNumber ==1)
         {
-            GameObject AttackSign = Instantiate(rune, runeSpawnPoint.position, runeSpawnPoint.rotation);
+            Instantiate(rune, runeSpawnPoint.position, runeSpawnPoint.rotation);
         }
 
         // Subtracts the 1.5 s already waited, so total idle equals attackDelayTime; a delay under
