@@ -69,11 +69,11 @@ public class BlueGolemMovement : MonoBehaviour, IEnemy, IObjectWithTag
     void Awake()
     {
         player = GameObject.FindGameObjectWithTag("Player");
-        playerTrans = player.gameObject.GetComponent<Transform>();
+        playerTrans = player.GetComponent<Transform>();
         agent = GetComponent<NavMeshAgent>();
         animator = GetComponent<Animator>();
         gameSceneGMGameObject = GameObject.FindGameObjectWithTag("GameSceneGM");
-        gameSceneGM = gameSceneGMGameObject.gameObject.GetComponent<GameSceneGM>();
+        gameSceneGM = gameSceneGMGameObject.GetComponent<GameSceneGM>();
 
         enemyHealthScript = GetComponent<EnemyHealth>();
 

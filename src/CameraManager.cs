@@ -88,7 +88,7 @@ public class CameraManager : MonoBehaviour
                     // past the hero instead of straight down at it.
                     case 3:
                         mainCamTrans.position = smoothedPosition;
-                        Vector3 lookAtPoint = target.transform.position + new Vector3(0, 2, 0);
+                        Vector3 lookAtPoint = target.position + new Vector3(0, 2, 0);
                         mainCamTrans.LookAt(lookAtPoint);
                         break;
                     default:

@@ -9,7 +9,7 @@ public class EndApp : MonoBehaviour
         // Escape is also the Android back button.
         if (Input.GetKey(KeyCode.Escape))
         {
-            EndAppPanel.gameObject.SetActive(true);
+            EndAppPanel.SetActive(true);
             // Freezes gameplay. Whatever closes the panel has to restore timeScale.
             Time.timeScale = 0f;
         }

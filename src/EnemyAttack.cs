@@ -11,7 +11,7 @@ public class EnemyAttack : MonoBehaviour, IEnemy
 	void Awake()
 	{
 		player = GameObject.FindGameObjectWithTag("Player");
-		playerHealth = player.gameObject.GetComponent<PlayerHealth>();
+		playerHealth = player.GetComponent<PlayerHealth>();
 	}
 
 	/// <summary>

@@ -26,14 +26,14 @@ public class EnemyHealth : MonoBehaviour, IEnemy, IObjectWithTag
 	void Awake()
 	{
 		thegameScene = GameObject.FindGameObjectWithTag("GameSceneGM");
-        gameSceneGM = thegameScene.gameObject.GetComponent<GameSceneGM>();
+        gameSceneGM = thegameScene.GetComponent<GameSceneGM>();
 
         enemyHealthSliderG = GameObject.FindGameObjectWithTag("EnemyHealthSlider");
         enemyHealthSlider = enemyHealthSliderG.GetComponent<Slider>();
         enemyHealthText = enemyHealthSliderG.GetComponentInChildren<Text>();
 
         SaveManager = GameObject.FindGameObjectWithTag("SaveManager");
-        savedData = SaveManager.gameObject.GetComponent<SaveManger>();
+        savedData = SaveManager.GetComponent<SaveManger>();
 
         InitializeTag();
 	}
@@ -53,7 +53,7 @@ public class EnemyHealth : MonoBehaviour, IEnemy, IObjectWithTag
     {
         enemyHealthSlider.maxValue = maxHealth;
         enemyHealthSlider.value = currentHealth;
-        enemyHealthText.text = string.Format(currentHealth + " / " + maxHealth);
+        enemyHealthText.text = currentHealth + " / " + maxHealth;
 
         // Hit can push health below zero. It is clamped here only afterwards, so the bar and text
         // show the negative value for that frame.

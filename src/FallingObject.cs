@@ -15,7 +15,7 @@ public class FallingObject : MonoBehaviour
         objectSpawningManager = gameManager.GetComponent<FallingObjectSpawningManager>();
 
         player = GameObject.FindGameObjectWithTag("Player");
-        playerHealth = player.gameObject.GetComponent<PlayerHealth>();
+        playerHealth = player.GetComponent<PlayerHealth>();
     }
 
     private void OnTriggerEnter(Collider other)

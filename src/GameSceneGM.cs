@@ -89,7 +89,7 @@ public class GameSceneGM : MonoBehaviour
         StartCoroutine(CountDown(2.0F));
         for (int i = 0; i < enemyNameText.Length; i++)
         {
-            enemyNameText[i].text = "" + savedData.ReturnEnemyName(currentStage);
+            enemyNameText[i].text = savedData.ReturnEnemyName(currentStage);
         }
         UpdateText();
         StartCoroutine(UpdateTime());
@@ -117,7 +117,7 @@ public class GameSceneGM : MonoBehaviour
             string timeWithFormat = string.Format("{0:0}:{1:00}", m, s);
             foreach(Text T in timeText)
             {
-                T.text = "" + timeWithFormat;
+                T.text = timeWithFormat;
             }
             StartCoroutine(UpdateTime());
         }

@@ -49,12 +49,12 @@ public class LogoSceneGM : MonoBehaviour
         {
             if (success)
             {
-                loginText.text = string.Format("Google Play  Logged in");
+                loginText.text = "Google Play  Logged in";
                 StartCoroutine("ChangeScene");
             }
             else
             {
-                loginText.text = string.Format("Guest Mode Logged in");
+                loginText.text = "Guest Mode Logged in";
                 StartCoroutine("ChangeScene");
             }
         });
@@ -63,7 +63,7 @@ public class LogoSceneGM : MonoBehaviour
     public IEnumerator ChangeScene()
     {
         yield return new WaitForSeconds(1.5f);
-        loginText.text = string.Format($"Loading...");
+        loginText.text = "Loading...";
         yield return new WaitForSeconds(2f);
         SceneManager.LoadScene("TitleScene");
     }

@@ -55,8 +55,8 @@ public class ObjectPoolingManager : MonoBehaviour
         // oldest active one is taken again and moved. A pool of size 0 makes Dequeue throw.
         GameObject objectToSpawn = poolDictionary[tag].Dequeue();
         objectToSpawn.SetActive(true);
-        objectToSpawn.transform.transform.position = position;
-        objectToSpawn.transform.transform.rotation = rotation;
+        objectToSpawn.transform.position = position;
+        objectToSpawn.transform.rotation = rotation;
 
         poolDictionary[tag].Enqueue(objectToSpawn);
 

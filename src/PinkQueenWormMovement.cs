@@ -71,12 +71,12 @@ public class PinkQueenWormMovement : MonoBehaviour, IEnemy, IObjectWithTag
     private void Awake()
     {
         player = GameObject.FindGameObjectWithTag("Player");
-        playerTrans = player.gameObject.GetComponent<Transform>();
+        playerTrans = player.GetComponent<Transform>();
         agent = GetComponent<NavMeshAgent>();
         animator = GetComponent<Animator>();
 
         gameSceneGMGameObject = GameObject.FindGameObjectWithTag("GameSceneGM");
-        gameSceneGM = gameSceneGMGameObject.gameObject.GetComponent<GameSceneGM>();
+        gameSceneGM = gameSceneGMGameObject.GetComponent<GameSceneGM>();
 
         enemyHealthScript = GetComponent<EnemyHealth>();
         InitializeTag();

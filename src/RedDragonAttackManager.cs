@@ -14,7 +14,7 @@ public class RedDragonAttackManager : MonoBehaviour
     private void Awake()
     {
         player = GameObject.FindGameObjectWithTag("Player");
-        playerHealth = player.gameObject.GetComponent<PlayerHealth>();
+        playerHealth = player.GetComponent<PlayerHealth>();
     }
 
     void OnTriggerEnter(Collider other)

@@ -83,11 +83,11 @@ public class RedDragonMovement : MonoBehaviour,IEnemy,IObjectWithTag
     private void Awake()
     {
         player = GameObject.FindGameObjectWithTag("Player");
-        playerTrans=player.gameObject.GetComponent<Transform>();
+        playerTrans=player.GetComponent<Transform>();
         agent = GetComponent<UnityEngine.AI.NavMeshAgent>();
         animator = GetComponent<Animator>();
         gameSceneGMGameObject = GameObject.FindGameObjectWithTag("GameSceneGM");
-        gameSceneGM = gameSceneGMGameObject.gameObject.GetComponent<GameSceneGM>();
+        gameSceneGM = gameSceneGMGameObject.GetComponent<GameSceneGM>();
         enemyHealthScript = this.GetComponent<EnemyHealth>();
         dragonRigidbody = GetComponent<Rigidbody>();
 
@@ -292,7 +292,7 @@ public class RedDragonMovement : MonoBehaviour,IEnemy,IObjectWithTag
 
             GameObject line = Instantiate(lineTarget, transform.position, transform.rotation);
             // Parented so the warning line turns with the dragon while it tracks the player.
-            line.gameObject.GetComponent<Transform>().parent = this.transform;
+            line.GetComponent<Transform>().parent = this.transform;
             Destroy(line, 1.8f);
 
             animator.SetBool("fireBreathAttack", true);
@@ -317,10 +317,10 @@ public class RedDragonMovement : MonoBehaviour,IEnemy,IObjectWithTag
             agent.enabled = false;
 
             GameObject biteTarget = Instantiate(roundTargetPrefab, playerTrans.position, playerTrans.rotation);
-            biteTarget.gameObject.GetComponent<Transform>().localScale = new Vector3(13f, 0.2f, 13f);
+            biteTarget.GetComponent<Transform>().localScale = new Vector3(13f, 0.2f, 13f);
             // Stored because the damage collider spawns later at the mark, not at where the player
             // is then.
-            roundTargetSpawnPosition = biteTarget.gameObject.GetComponent<Transform>().position;
+            roundTargetSpawnPosition = biteTarget.GetComponent<Transform>().position;
             
 
             Destroy(biteTarget, 1.35f);

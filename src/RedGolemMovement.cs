@@ -46,13 +46,13 @@ public class RedGolemMovement : MonoBehaviour, IEnemy, IObjectWithTag
     {
         // get the player game object to set its rotation equal to the targtet transform
         player = GameObject.FindGameObjectWithTag("Player");
-        playerTrans = player.gameObject.GetComponent<Transform>();
+        playerTrans = player.GetComponent<Transform>();
 
         agent = GetComponent<NavMeshAgent>();
         animator = GetComponent<Animator>();
 
         gameSceneGMGameObject = GameObject.FindGameObjectWithTag("GameSceneGM");
-        gameSceneGM = gameSceneGMGameObject.gameObject.GetComponent<GameSceneGM>();
+        gameSceneGM = gameSceneGMGameObject.GetComponent<GameSceneGM>();
 
         enemyHealthScript = GetComponent<EnemyHealth>();
 

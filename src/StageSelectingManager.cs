@@ -39,7 +39,7 @@ public class StageSelectingManager : MonoBehaviour
 
             stageText[i].text = "Locked";
             stageBtn[i].enabled = false;
-            stageBtnImg[i].GetComponent<Image>().color = colorArray[0];
+            stageBtnImg[i].color = colorArray[0];
         }
 
         for (int i = 0; i < SaveManger.instance.NextStage; i++)
@@ -54,7 +54,7 @@ public class StageSelectingManager : MonoBehaviour
             
             stageText[i].text = "Enter";
             stageBtn[i].enabled = true;
-            stageBtnImg[i].GetComponent<Image>().color = colorArray[1];
+            stageBtnImg[i].color = colorArray[1];
         }
     }
 

@@ -90,7 +90,7 @@ public class StoreManager : MonoBehaviour
 
         UploadPurchaseList();
         UpdateText();
-        titleSceneGameManager.GetComponent<TitleSceneGM>().UpdateText();
+        titleSceneGameManager.UpdateText();
     }
 
     //Turn off all buttions first to set default
@@ -115,11 +115,11 @@ public class StoreManager : MonoBehaviour
                 equipBtn[i].SetActive(false);
                 buyBtn[i].SetActive(true);
             }
-            btnImage[i].GetComponent<Image>().color = colorArray[0];
+            btnImage[i].color = colorArray[0];
         }
 
         // Highlights the equipped weapon after every button has been reset to the default color.
-        btnImage[savedData.CurrentWeaponIndex].GetComponent<Image>().color = colorArray[1];
+        btnImage[savedData.CurrentWeaponIndex].color = colorArray[1];
         equipText[savedData.CurrentWeaponIndex].text = "EQUIPED";
         CheckWeaponNo7();
     }
@@ -154,7 +154,7 @@ public class StoreManager : MonoBehaviour
             ResultTxt("Not enough money");
             this.audioManager.FailBtnClickSound();
         }
-        titleSceneGameManager.GetComponent<TitleSceneGM>().UpdateText();
+        titleSceneGameManager.UpdateText();
     }
     #endregion
     #region Speed Upgrade
@@ -185,7 +185,7 @@ public class StoreManager : MonoBehaviour
             ResultTxt("Not enough money");
             this.audioManager.FailBtnClickSound();
         }
-        titleSceneGameManager.GetComponent<TitleSceneGM>().UpdateText();
+        titleSceneGameManager.UpdateText();
     }
     #endregion
     #region Intelligence Upgrade
@@ -217,7 +217,7 @@ public class StoreManager : MonoBehaviour
             ResultTxt("Not enough money");
             this.audioManager.FailBtnClickSound();
         }
-        titleSceneGameManager.GetComponent<TitleSceneGM>().UpdateText();
+        titleSceneGameManager.UpdateText();
     }
     #endregion
     public void UpdateText(){
@@ -271,7 +271,7 @@ public class StoreManager : MonoBehaviour
         // Stops the previous hide timer so a new message stays up a full 2 seconds.
         StopAllCoroutines();
         Text resultText = resultTxtGameObj.GetComponentInChildren<Text>();
-        resultText.text = "" + result;
+        resultText.text = result;
         StartCoroutine(ResultTxtCoroutine());
     }
 
