@@ -71,14 +71,13 @@ public class SaveManger : MonoBehaviour
     }
 
     /// <summary>
-    /// Saves once right away and then every coolTime seconds; each pass starts a new coroutine,
-    /// which always uses 30 whatever was passed in.
+    /// Saves once right away and then every coolTime seconds; each pass starts a new coroutine.
     /// </summary>
     public IEnumerator SaveContinuously(float coolTime)
     {
         Save();
         yield return new WaitForSeconds(coolTime);
-        StartCoroutine(SaveContinuously(30));
+        StartCoroutine(SaveContinuously(coolTime));
     }
 
     //Save
