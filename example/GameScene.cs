@@ -110,11 +110,11 @@ public static class GameScene
         health.hitEffect = Prefab("Hit Effect", 2f); // the script never removes it
         health.audioManager = audio;
         health.redColor = new Color(1f, 0f, 0f, 0.5f);
-        health.redPanel = I("Red Panel", hud, active: false, color: new Color(0f, 0f, 0f, 0f)).gameObject;
+        health.redPanel = UiImage("Red Panel", hud, active: false, color: new Color(0f, 0f, 0f, 0f)).gameObject;
         health.healthIcon = new GameObject[3];
-        for (int i = 0; i < 3; i++) health.healthIcon[i] = I("Health Icon " + (i + 1), hud, -800 + 100 * i, 450).gameObject;
-        health.LuFaceIconEyesAlive = I("Lu Face Alive", hud, -900, 450).gameObject;
-        health.LuFaceIconEyesDead = I("Lu Face Dead", hud, -900, 450, false).gameObject;
+        for (int i = 0; i < 3; i++) health.healthIcon[i] = UiImage("Health Icon " + (i + 1), hud, -800 + 100 * i, 450).gameObject;
+        health.LuFaceIconEyesAlive = UiImage("Lu Face Alive", hud, -900, 450).gameObject;
+        health.LuFaceIconEyesDead = UiImage("Lu Face Dead", hud, -900, 450, false).gameObject;
 
         pickUp.pickupEffect = Obj("Pickup Effect", pt, pt.position, active: false);
         pickUp.audioManager = audio;
@@ -169,23 +169,23 @@ public static class GameScene
         };
 
         // HUD: stats, timer, boss bar and name, damage numbers, countdown
-        gm.coinText = T("Coin Text", hud, "0", -500, 450);
-        gm.gemText = T("Gem Text", hud, "0", -350, 450);
-        Text timer = T("Timer", hud, "0:00", 0, 480);
-        gm.countDownText = T("Count Down", hud, "3... 2... 1... Fight!", 0, 0);
+        gm.coinText = UiText("Coin Text", hud, "0", -500, 450);
+        gm.gemText = UiText("Gem Text", hud, "0", -350, 450);
+        Text timer = UiText("Timer", hud, "0:00", 0, 480);
+        gm.countDownText = UiText("Count Down", hud, "3... 2... 1... Fight!", 0, 0);
         GameObject slider = Ui("Enemy Health Slider", hud, 0, 400, false);
         slider.tag = "EnemyHealthSlider";
         slider.AddComponent<Slider>();
-        T("Enemy Health Text", slider.transform); // EnemyHealth takes the slider's first Text
-        I("Enemy Health Fill", slider.transform);
+        UiText("Enemy Health Text", slider.transform); // EnemyHealth takes the slider's first Text
+        UiImage("Enemy Health Fill", slider.transform);
         gm.enemyHealthSliderObj = slider;
-        Text enemyName = T("Enemy Name", hud, "", 0, 440);
+        Text enemyName = UiText("Enemy Name", hud, "", 0, 440);
 
         var damageText = Obj("DamageTextManager", null).AddComponent<DamageTextManager>();
         GameObject damageCanvas = Ui("Damage Text Canvas", hud, 0, 200, false);
         damageText.DMGTextCanvas = damageCanvas;
         damageText.DMGTextAnimator = damageCanvas.AddComponent<Animator>();
-        damageText.DMGText = T("Damage Text", damageCanvas.transform);
+        damageText.DMGText = UiText("Damage Text", damageCanvas.transform);
 
         // Controls: joystick, action buttons with their cooldown fills, viewpoint, drag-to-rotate area
         var scene = Obj("SceneTransition", null).AddComponent<SceneTransition>();
@@ -195,7 +195,7 @@ public static class GameScene
         GameObject pad = Ui("Joystick", controls, -700, -300);
         ((RectTransform)pad.transform).sizeDelta = new Vector2(200f, 200f);
         pad.AddComponent<Image>();
-        I("Joystick Knob", pad.transform, -700, -300);
+        UiImage("Joystick Knob", pad.transform, -700, -300);
         ((RectTransform)pad.transform.GetChild(0)).sizeDelta = new Vector2(80f, 80f);
         movement.joystickManager = pad.AddComponent<JoystickManager>();
         cameraManager.joystickManager = movement.joystickManager;
@@ -209,9 +209,9 @@ public static class GameScene
         movement.skillAttack2Btn = ActionButton("Skill 2", controls, 800, -200, movement.SkillAttack2, cooltime, 3);
         movement.attackBtnImg = movement.attackBtn.GetComponent<Image>();
         movement.dashBtnImg = movement.dashBtn.GetComponent<Image>();
-        Button viewPoint = B("View Point", controls, 850, 300, cameraManager.ChangeViewPoint);
-        cameraManager.viewPointIndexText = T("View Point Text", viewPoint.transform, "1");
-        B("Title", controls, 900, 450, scene.FadeOut, scene.TitleScene);
+        Button viewPoint = UiButton("View Point", controls, 850, 300, cameraManager.ChangeViewPoint);
+        cameraManager.viewPointIndexText = UiText("View Point Text", viewPoint.transform, "1");
+        UiButton("Title", controls, 900, 450, scene.FadeOut, scene.TitleScene);
         GameObject rotationArea = Ui("Camera Rotation Area", controls, 300, 0);
         ((RectTransform)rotationArea.transform).sizeDelta = new Vector2(900f, 600f);
         rotationArea.AddComponent<Image>();
@@ -226,38 +226,38 @@ public static class GameScene
 
         Transform over = Panel("Game Over Panel", hud, scene);
         gm.gameOverPanel = over.gameObject;
-        gm.gameOverCoinPickedUpText = T("Game Over Coins", over, "0");
-        gm.gameOverGemPickedUpText = T("Game Over Gems", over, "0");
-        Text overTime = T("Game Over Time", over, "0:00");
+        gm.gameOverCoinPickedUpText = UiText("Game Over Coins", over, "0");
+        gm.gameOverGemPickedUpText = UiText("Game Over Gems", over, "0");
+        Text overTime = UiText("Game Over Time", over, "0:00");
 
         Transform victory = Panel("Victory Panel", hud, scene);
         gm.victoryPanel = victory.gameObject;
         gm.stars = new GameObject[3];
-        for (int i = 0; i < 3; i++) gm.stars[i] = I("Star " + (i + 1), victory).gameObject;
+        for (int i = 0; i < 3; i++) gm.stars[i] = UiImage("Star " + (i + 1), victory).gameObject;
         gm.treasure = new GameObject[Stages];
-        for (int i = 0; i < Stages; i++) gm.treasure[i] = I("Treasure " + (i + 1), victory, active: false).gameObject;
-        Text victoryTime = T("Victory Time", victory, "0:00");
-        Text victoryName = T("Victory Enemy Name", victory);
+        for (int i = 0; i < Stages; i++) gm.treasure[i] = UiImage("Treasure " + (i + 1), victory, active: false).gameObject;
+        Text victoryTime = UiText("Victory Time", victory, "0:00");
+        Text victoryName = UiText("Victory Enemy Name", victory);
         gm.timeText = new[] { timer, overTime, victoryTime };
         gm.enemyNameText = new[] { enemyName, victoryName };
 
         GameObject final = Ui("Final Victory Panel", hud, 0, 1500, false);
         final.AddComponent<Image>();
-        T("Final Victory Message", final.transform, "All bosses defeated!");
-        B("Title", final.transform, scene.FadeOut, scene.TitleScene);
+        UiText("Final Victory Message", final.transform, "All bosses defeated!");
+        UiButton("Title", final.transform, scene.FadeOut, scene.TitleScene);
         gm.finalVictoryPanel = final;
 
         // Etc.: quit dialog (Escape), FPS readout, screenshot key, fades over everything
         var endApp = Obj("EndApp", null).AddComponent<EndApp>();
         GameObject quitPanel = Ui("Quit Panel", hud, 0, 0, false);
-        T("Quit Question", quitPanel.transform, "Quit the game?");
-        B("Quit", quitPanel.transform, endApp.QuitApp);
-        B("Cancel Quit", quitPanel.transform, () => { quitPanel.SetActive(false); Time.timeScale = 1f; });
+        UiText("Quit Question", quitPanel.transform, "Quit the game?");
+        UiButton("Quit", quitPanel.transform, endApp.QuitApp);
+        UiButton("Cancel Quit", quitPanel.transform, () => { quitPanel.SetActive(false); Time.timeScale = 1f; });
         endApp.EndAppPanel = quitPanel;
         Obj("FPSDisplay", null).AddComponent<FPSDisplay>();
         Obj("ScreenShotManager", null).AddComponent<ScreenShotManager>();
-        scene.fadeIn = I("Fade In", hud).gameObject;
-        scene.fadeOut = I("Fade Out", hud, active: false).gameObject;
+        scene.fadeIn = UiImage("Fade In", hud).gameObject;
+        scene.fadeOut = UiImage("Fade Out", hud, active: false).gameObject;
 
         // The stage hazards: FallingObjectSpawningManager on GameSceneGM, flame strikes, small worms
         Bosses.AddHazards();
@@ -268,16 +268,16 @@ public static class GameScene
     {
         GameObject panel = Ui(name, parent, 0, 1500, false);
         panel.AddComponent<Image>();
-        B("Retry", panel.transform, -150, -300, scene.FadeOut, scene.GameScene);
-        B("Title", panel.transform, 150, -300, scene.FadeOut, scene.TitleScene);
+        UiButton("Retry", panel.transform, -150, -300, scene.FadeOut, scene.GameScene);
+        UiButton("Title", panel.transform, 150, -300, scene.FadeOut, scene.TitleScene);
         return panel.transform;
     }
 
     // An action button with its radial cooldown fill (a child Image) at that index of the cooldown manager.
     static Button ActionButton(string name, Transform parent, float x, float y, UnityAction onClick, ButtonCooltimeManager cooltime, int index)
     {
-        Button button = B(name, parent, x, y, onClick);
-        cooltime.btnImg[index] = I(name + " Fill", button.transform, x, y);
+        Button button = UiButton(name, parent, x, y, onClick);
+        cooltime.btnImg[index] = UiImage(name + " Fill", button.transform, x, y);
         return button;
     }
 

@@ -53,23 +53,23 @@ public static class Parts
         return go;
     }
 
-    public static Image I(string name, Transform parent, float? x = null, float? y = null, bool active = true, Color? color = null)
+    public static Image UiImage(string name, Transform parent, float? x = null, float? y = null, bool active = true, Color? color = null)
     {
         Image image = Ui(name, parent, x, y, active).AddComponent<Image>();
         if (color.HasValue) image.color = color.Value;
         return image;
     }
 
-    public static Text T(string name, Transform parent, string text = "", float? x = null, float? y = null, bool active = true)
+    public static Text UiText(string name, Transform parent, string text = "", float? x = null, float? y = null, bool active = true)
     {
         Text t = Ui(name, parent, x, y, active).AddComponent<Text>();
         t.text = text;
         return t;
     }
 
-    public static Button B(string name, Transform parent, params UnityAction[] onClick) => B(name, parent, null, null, onClick);
+    public static Button UiButton(string name, Transform parent, params UnityAction[] onClick) => UiButton(name, parent, null, null, onClick);
 
-    public static Button B(string name, Transform parent, float? x, float? y, params UnityAction[] onClick)
+    public static Button UiButton(string name, Transform parent, float? x, float? y, params UnityAction[] onClick)
     {
         GameObject go = Ui(name, parent, x, y);
         go.AddComponent<Image>();
@@ -78,7 +78,7 @@ public static class Parts
         return button;
     }
 
-    static AudioSource A(string name, Transform parent) => Obj(name, parent).AddComponent<AudioSource>();
+    static AudioSource Source(string name, Transform parent) => Obj(name, parent).AddComponent<AudioSource>();
 
     public static AudioManager Audio()
     {
@@ -87,23 +87,23 @@ public static class Parts
         audio.backgroundMusic = new AudioSource[3];
         for (int i = 0; i < 3; i++)
         {
-            audio.backgroundMusic[i] = A("Background Music " + (i + 1), t);
+            audio.backgroundMusic[i] = Source("Background Music " + (i + 1), t);
             audio.backgroundMusic[i].enabled = false; // Start enables one at random
         }
-        audio.basicAtkMusic = A("Basic Attack Sound", t);
-        audio.coinkMusic = A("Coin Sound", t);
-        audio.hitMusic = A("Hit Sound", t);
-        audio.skill1Sound = A("Skill 1 Sound", t);
-        audio.skill2Sound = A("Skill 2 Sound", t);
-        audio.gameoverSound = A("Game Over Sound", t);
-        audio.victorySound = A("Victory Sound", t);
-        audio.dashSound = A("Dash Sound", t);
-        audio.BtnClickSound = A("Button Click Sound", t);
-        audio.enemyAttackSound = A("Enemy Attack Sound", t);
-        audio.explosionSound = A("Explosion Sound", t);
-        audio.loopingEnemyAttackSound = A("Looping Enemy Attack Sound", t);
-        audio.successBtnClickSound = A("Success Click Sound", t);
-        audio.failBtnClickSound = A("Fail Click Sound", t);
+        audio.basicAtkMusic = Source("Basic Attack Sound", t);
+        audio.coinkMusic = Source("Coin Sound", t);
+        audio.hitMusic = Source("Hit Sound", t);
+        audio.skill1Sound = Source("Skill 1 Sound", t);
+        audio.skill2Sound = Source("Skill 2 Sound", t);
+        audio.gameoverSound = Source("Game Over Sound", t);
+        audio.victorySound = Source("Victory Sound", t);
+        audio.dashSound = Source("Dash Sound", t);
+        audio.BtnClickSound = Source("Button Click Sound", t);
+        audio.enemyAttackSound = Source("Enemy Attack Sound", t);
+        audio.explosionSound = Source("Explosion Sound", t);
+        audio.loopingEnemyAttackSound = Source("Looping Enemy Attack Sound", t);
+        audio.successBtnClickSound = Source("Success Click Sound", t);
+        audio.failBtnClickSound = Source("Fail Click Sound", t);
         return audio;
     }
 }

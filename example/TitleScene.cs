@@ -62,35 +62,35 @@ public static class TitleScene
 
         // Title screen: faces, logo, coins and gems, stats
         var gm = new GameObject("TitleSceneGM").AddComponent<TitleSceneGM>();
-        gm.LuFace = I("Lu Face", canvas, -900, 0).gameObject;
+        gm.LuFace = UiImage("Lu Face", canvas, -900, 0).gameObject;
         gm.LuFacePosition = Ui("Lu Face Position", canvas, -250, 0).transform;
-        gm.GolemFace = I("Golem Face", canvas, 900, 0).gameObject;
+        gm.GolemFace = UiImage("Golem Face", canvas, 900, 0).gameObject;
         gm.GolemFacePosition = Ui("Golem Face Position", canvas, 250, 0).transform;
-        var logo = I("Title Logo", canvas, 0, 800).gameObject;
-        gm.coinText = new[] { T("Coin", canvas) };
-        gm.gemText = new[] { T("Gem", canvas) };
+        var logo = UiImage("Title Logo", canvas, 0, 800).gameObject;
+        gm.coinText = new[] { UiText("Coin", canvas) };
+        gm.gemText = new[] { UiText("Gem", canvas) };
 
         Transform stats = Ui("Stats Panel", canvas).transform;
-        gm.strengthLVText = T("Strength Stat", stats);
-        gm.speedLVText = T("Speed Stat", stats);
-        gm.intelligenceLVText = T("Intelligence Stat", stats);
-        gm.luckLVText = T("Luck Stat", stats);
-        gm.totalDeathText = T("Total Death", stats);
-        gm.totalVictoryText = T("Total Victory", stats);
+        gm.strengthLVText = UiText("Strength Stat", stats);
+        gm.speedLVText = UiText("Speed Stat", stats);
+        gm.intelligenceLVText = UiText("Intelligence Stat", stats);
+        gm.luckLVText = UiText("Luck Stat", stats);
+        gm.totalDeathText = UiText("Total Death", stats);
+        gm.totalVictoryText = UiText("Total Victory", stats);
         gm.weaponImageList = new GameObject[7];
-        for (int i = 0; i < 7; i++) gm.weaponImageList[i] = I("Weapon Image No" + (i + 1), stats).gameObject;
+        for (int i = 0; i < 7; i++) gm.weaponImageList[i] = UiImage("Weapon Image No" + (i + 1), stats).gameObject;
         gm.treasureImg = new Image[4];
-        for (int i = 0; i < 4; i++) gm.treasureImg[i] = I("Treasure " + (i + 1), stats, color: Dark);
-        gm.crownImage = new[] { I("Crown", gm.LuFace.transform, active: false).gameObject,
-                                I("Stats Crown", stats, active: false).gameObject };
+        for (int i = 0; i < 4; i++) gm.treasureImg[i] = UiImage("Treasure " + (i + 1), stats, color: Dark);
+        gm.crownImage = new[] { UiImage("Crown", gm.LuFace.transform, active: false).gameObject,
+                                UiImage("Stats Crown", stats, active: false).gameObject };
 
         // Bottom buttons wait below the screen until touch-to-start brings them up
         GameObject bottom = Ui("Bottom Buttons", canvas, 0, -1400);
         gm.bottomButtons = bottom;
         Button touch = null;
-        touch = B("Touch To Start", canvas, gm.ClickTouchToStart, () => touch.gameObject.SetActive(false),
+        touch = UiButton("Touch To Start", canvas, gm.ClickTouchToStart, () => touch.gameObject.SetActive(false),
                   () => tween.MoveBottomCenterUI(bottom), () => tween.MoveTopCenterUI(logo));
-        T("Touch To Start Text", touch.transform, "Touch To Start");
+        UiText("Touch To Start Text", touch.transform, "Touch To Start");
         gm.touchToStartButton = touch;
 
         // Stage select, on the title screen
@@ -107,15 +107,15 @@ public static class TitleScene
         {
             int stage = i + 1;
             string name = "Stage " + stage;
-            Button button = B(name, stagePanel, transition.FadeOut, () => transition.SelectStage(stage));
+            Button button = UiButton(name, stagePanel, transition.FadeOut, () => transition.SelectStage(stage));
             stages.stageBtn[i] = button;
             stages.stageBtnImg[i] = button.GetComponent<Image>();
-            stages.stageText[i] = T(name + " Text", button.transform);
-            gm.enemyHealthText[i] = T(name + " Enemy HP", button.transform);
-            stages.clearTxtObj[i] = T(name + " Clear", button.transform, "Clear", active: false).gameObject;
-            stages.perfectClearTxt[i] = T(name + " Perfect", button.transform, "Perfect Clear", active: false).gameObject;
+            stages.stageText[i] = UiText(name + " Text", button.transform);
+            gm.enemyHealthText[i] = UiText(name + " Enemy HP", button.transform);
+            stages.clearTxtObj[i] = UiText(name + " Clear", button.transform, "Clear", active: false).gameObject;
+            stages.perfectClearTxt[i] = UiText(name + " Perfect", button.transform, "Perfect Clear", active: false).gameObject;
             GameObject stars = Ui(name + " Stars", button.transform, active: false);
-            for (int s = 1; s <= 3; s++) I(name + " Star " + s, stars.transform);
+            for (int s = 1; s <= 3; s++) UiImage(name + " Star " + s, stars.transform);
             stages.threeStars[i] = stars;
         }
 
@@ -126,8 +126,8 @@ public static class TitleScene
         store.audioManager = audio;
         store.colorArray = new[] { Grey, Highlight };
         GameObject storePanel = Ui("Store Panel", canvas, 0, 1500, false);
-        store.coinTxt = T("Store Coin", storePanel.transform);
-        store.gemTxt = T("Store Gem", storePanel.transform);
+        store.coinTxt = UiText("Store Coin", storePanel.transform);
+        store.gemTxt = UiText("Store Gem", storePanel.transform);
         store.buyBtn = new GameObject[7];
         store.equipBtn = new GameObject[7];
         store.btnImage = new Image[7];
@@ -138,47 +138,47 @@ public static class TitleScene
         {
             int index = i;
             string no = "No" + (i + 1);
-            Image slot = I(no + " Slot", storePanel.transform);
+            Image slot = UiImage(no + " Slot", storePanel.transform);
             store.btnImage[i] = slot;
-            Image picture = I(no + " Image", slot.transform);
-            store.weaponStrengthTxt[i] = T(no + " Stats", slot.transform);
-            Button buy = B("Buy " + no, slot.transform, () => store.PurchaseWeapon(index));
+            Image picture = UiImage(no + " Image", slot.transform);
+            store.weaponStrengthTxt[i] = UiText(no + " Stats", slot.transform);
+            Button buy = UiButton("Buy " + no, slot.transform, () => store.PurchaseWeapon(index));
             store.buyBtn[i] = buy.gameObject;
-            store.weaponCostTxt[i] = T(no + " Cost", buy.transform);
-            Button equip = B("Equip " + no, slot.transform, () => store.PurchaseWeapon(index));
+            store.weaponCostTxt[i] = UiText(no + " Cost", buy.transform);
+            Button equip = UiButton("Equip " + no, slot.transform, () => store.PurchaseWeapon(index));
             store.equipBtn[i] = equip.gameObject;
-            store.equipText[i] = T(no + " Equip Text", equip.transform);
+            store.equipText[i] = UiText(no + " Equip Text", equip.transform);
             if (i == 6)
             {
                 picture.color = Color.black;
                 store.no7Image = picture.gameObject;
-                store.no7InfoText = T("No7 Info", slot.transform, "Perfect-clear all four stages to unlock").gameObject;
-                store.no7QuestionMark = I("No7 Question Mark", slot.transform).gameObject;
+                store.no7InfoText = UiText("No7 Info", slot.transform, "Perfect-clear all four stages to unlock").gameObject;
+                store.no7QuestionMark = UiImage("No7 Question Mark", slot.transform).gameObject;
             }
         }
-        store.strengthTxt = T("Strength Level", storePanel.transform);
-        store.strengthCostTxt = T("Strength Cost", storePanel.transform);
-        B("Upgrade Strength", storePanel.transform, store.UpgradeStrength);
-        store.speedTxt = T("Speed Level", storePanel.transform);
-        store.speedCostTxt = T("Speed Cost", storePanel.transform);
-        B("Upgrade Speed", storePanel.transform, store.UpgradeSpeed);
-        store.intellgenceTxt = T("Intelligence Level", storePanel.transform);
-        store.intellgenceCostTxt = T("Intelligence Cost", storePanel.transform);
-        B("Upgrade Intelligence", storePanel.transform, store.UpgradeIntelligence);
+        store.strengthTxt = UiText("Strength Level", storePanel.transform);
+        store.strengthCostTxt = UiText("Strength Cost", storePanel.transform);
+        UiButton("Upgrade Strength", storePanel.transform, store.UpgradeStrength);
+        store.speedTxt = UiText("Speed Level", storePanel.transform);
+        store.speedCostTxt = UiText("Speed Cost", storePanel.transform);
+        UiButton("Upgrade Speed", storePanel.transform, store.UpgradeSpeed);
+        store.intellgenceTxt = UiText("Intelligence Level", storePanel.transform);
+        store.intellgenceCostTxt = UiText("Intelligence Cost", storePanel.transform);
+        UiButton("Upgrade Intelligence", storePanel.transform, store.UpgradeIntelligence);
         Button testCoins = null;
-        testCoins = B("Test Coins", storePanel.transform, store.TestIncreaseCoin, gm.UpdateText,
+        testCoins = UiButton("Test Coins", storePanel.transform, store.TestIncreaseCoin, gm.UpdateText,
                       () => tween.UIPunchScale(testCoins.gameObject));
-        B("Close Store", storePanel.transform, () => tween.PushUp(storePanel));
+        UiButton("Close Store", storePanel.transform, () => tween.PushUp(storePanel));
         GameObject storeMessage = Ui("Store Message", canvas, active: false);
-        T("Store Message Text", storeMessage.transform);
+        UiText("Store Message Text", storeMessage.transform);
         store.resultTxtGameObj = storeMessage;
 
         // Quest panel: hits, play time, strength, stages (QuestManager's fixed order)
         var quests = new GameObject("QuestManager").AddComponent<QuestManager>();
         quests.audioManager = audio;
         GameObject questPanel = Ui("Quest Panel", canvas, 0, 1500, false);
-        quests.coinTxt = T("Quest Coin", questPanel.transform);
-        quests.gemTxt = T("Quest Gem", questPanel.transform);
+        quests.coinTxt = UiText("Quest Coin", questPanel.transform);
+        quests.gemTxt = UiText("Quest Gem", questPanel.transform);
         quests.listOfQuest = new System.Collections.Generic.List<QuestManager.QuestContents>();
         string[] questNames = { "Hit", "Time", "Strength", "Stage" };
         for (int i = 0; i < 4; i++)
@@ -189,36 +189,36 @@ public static class TitleScene
             quests.listOfQuest.Add(new QuestManager.QuestContents
             {
                 questName = name,
-                amountTxt = T(name + " Amount", row),
-                rewardAmountTxt = T(name + " Reward", row),
+                amountTxt = UiText(name + " Amount", row),
+                rewardAmountTxt = UiText(name + " Reward", row),
                 slider = Ui(name + " Slider", row).AddComponent<Slider>(),
-                collectBtn = B("Collect " + name, row, () => quests.CollectReward(index)),
+                collectBtn = UiButton("Collect " + name, row, () => quests.CollectReward(index)),
             });
         }
-        B("Close Quests", questPanel.transform, () => tween.PushUp(questPanel));
+        UiButton("Close Quests", questPanel.transform, () => tween.PushUp(questPanel));
         GameObject questMessage = Ui("Quest Message", canvas, active: false);
         quests.rewardGameObject = questMessage;
-        quests.rewardTxt = T("Quest Message Text", questMessage.transform);
+        quests.rewardTxt = UiText("Quest Message Text", questMessage.transform);
 
         // Quit dialog
         var endApp = new GameObject("EndApp").AddComponent<EndApp>();
         GameObject quitPanel = Ui("Quit Panel", canvas, active: false);
-        T("Quit Question", quitPanel.transform, "Quit the game?");
-        B("Quit", quitPanel.transform, endApp.QuitApp);
-        B("Cancel Quit", quitPanel.transform, () => { quitPanel.SetActive(false); Time.timeScale = 1f; });
+        UiText("Quit Question", quitPanel.transform, "Quit the game?");
+        UiButton("Quit", quitPanel.transform, endApp.QuitApp);
+        UiButton("Cancel Quit", quitPanel.transform, () => { quitPanel.SetActive(false); Time.timeScale = 1f; });
         endApp.EndAppPanel = quitPanel;
 
         // Bottom buttons
-        B("Store", bottom.transform, () => tween.DropDown(storePanel));
-        B("Quests", bottom.transform, () => tween.DropDown(questPanel), quests.ClickQuestPanel);
-        Button music = B("Music", bottom.transform, audio.MusicOnOff);
-        audio.musicOffIcon = I("Music Off Icon", music.transform).gameObject;
-        B("Language", bottom.transform, localization.ChangeLanguage);
-        B("Leaderboard", bottom.transform, googlePlay.OnclickLeaderBoard);
-        B("Back To Logo", bottom.transform, transition.LogoScene);
+        UiButton("Store", bottom.transform, () => tween.DropDown(storePanel));
+        UiButton("Quests", bottom.transform, () => tween.DropDown(questPanel), quests.ClickQuestPanel);
+        Button music = UiButton("Music", bottom.transform, audio.MusicOnOff);
+        audio.musicOffIcon = UiImage("Music Off Icon", music.transform).gameObject;
+        UiButton("Language", bottom.transform, localization.ChangeLanguage);
+        UiButton("Leaderboard", bottom.transform, googlePlay.OnclickLeaderBoard);
+        UiButton("Back To Logo", bottom.transform, transition.LogoScene);
 
         // Fades cover everything
-        transition.fadeIn = I("Fade In", canvas).gameObject;
-        transition.fadeOut = I("Fade Out", canvas).gameObject;
+        transition.fadeIn = UiImage("Fade In", canvas).gameObject;
+        transition.fadeOut = UiImage("Fade Out", canvas).gameObject;
     }
 }
