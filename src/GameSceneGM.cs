@@ -292,7 +292,6 @@ public class GameSceneGM : MonoBehaviour
         treasure[currentStage -1].SetActive(true);
         player.GetComponent<PlayerMovement>().TurnIdle();
         UITweenManager.instance.DropDown(victoryPanel);
-        int nextStage = SaveManger.instance.NextStage;
         int lastStage = 4;
         // When all four stages are perfect-cleared, weapon 6 is granted. This check runs again on
         // every later victory.
