@@ -21,12 +21,12 @@ public class TransparentManager : MonoBehaviour
     {
         if (GameSceneGM.spawned)
         {
-           DetectingTransparancy();
+           DetectingTransparency();
 
         }
     }
 
-    private void DetectingTransparancy()
+    private void DetectingTransparency()
     {
         RaycastHit hit;
 
